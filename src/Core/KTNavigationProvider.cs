@@ -1,0 +1,30 @@
+using Kies.Plugin.MusicStore.Core;
+using StoreLib = Kies.Plugin.StoreLib;
+using Kies.Plugin.MusicStore.CP.KTMusic.ViewModels;
+
+namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
+{
+    public class KTNavigationProvider : MusicStoreNavigationBase
+    {
+        public override StoreLib.Navigation.INavigatableVM CreateVM( StoreLib.Navigation.INavigationParam naviParam )
+        {
+            // The base view model is always created first and kept for any view type not matched
+            // below, so the two IXTADOR screens replace it rather than skip it.
+            StoreLib.Navigation.INavigatableVM v = base.CreateVM( naviParam );
+            // The view type is read as the extended enum, so values outside it fall through
+            // unchanged.
+            switch (((MusicStoreViewExTypes) naviParam.StoreViewType))
+            {
+                case MusicStoreViewExTypes.KTMyDownloadView:
+                    v = new KTMyDownloadVM(naviParam);
+                    break;
+                case MusicStoreViewExTypes.KTMyAccountView:
+            	    v = new KTMyAccountVM( naviParam);
+            	    break;
+            }
+
+            return v;
+        }
+
+    }
+}
