@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using System.Net;
+using Kies.Plugin.StoreLib;
+
+namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
+{
+    /// <summary>
+    /// Runs the plug-in's downloads: it starts each queued KTContentsDownloader, hands on their
+    /// progress, and keeps the web clients so that DownloadCancel can stop them all.
+    /// </summary>
+    public class KTDownloadProvider : IDownloadProvider
+    {
+        #region Fields
+
+        private readonly object _lock = new object();
+        private readonly List<KTContentsDownloader> _downloadItems = new List<KTContentsDownloader>();
+        private readonly List<WebClient> _webClients = new List<WebClient>();
+
+        #endregion
+
+        /// <summary>
+        /// Raised for every downloader's progress (init, downloading, completed).
+        /// </summary>
+        public event DownloadProcessEventHandler ContentDownloadProcess;
+
+        /// <summary>
+        /// The downloaders queued so far.
+        /// </summary>
+        public IList<KTContentsDownloader> DownloadItems
+        {
+            get
+            {
+                lock (_lock)
+                {
+                    return _downloadItems.ToArray();
+                }
+            }
+        }
+
+        #region IDownloadProvider
+
+        public void AddWebClient(WebClient webClient)
+        {
+            lock (_lock)
+            {
+                _webClients.Add(webClient);
+            }
+        }
+
+        /// <summary>
+        /// Queues a KTContentsDownloader and starts its download.
+        /// </summary>
+        public void AddDownloadItem(object downloadItem)
+        {
+            var downloader = (KTContentsDownloader)downloadItem;
+            downloader.ContentDownloadProcess += (sender, args) => ContentDownloadProcess?.Invoke(sender, args);
+            lock (_lock)
+            {
+                _downloadItems.Add(downloader);
+            }
+            downloader.DownloadFileAsync();
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Cancels every download whose web client was handed in.
+        /// </summary>
+        public void DownloadCancel()
+        {
+            WebClient[] webClients;
+            lock (_lock)
+            {
+                webClients = _webClients.ToArray();
+            }
+            foreach (var webClient in webClients)
+            {
+                webClient.CancelAsync();
+            }
+        }
+    }
+}
