@@ -17,14 +17,7 @@ namespace KTMusicStorePlugin.Tests
     [Collection("Store")]
     public class DataProviderTests
     {
-        private const string Base = "http://127.0.0.1:1/mapping.action?key=";
-
         private readonly KTDataProvider _provider = new KTDataProvider();
-
-        public DataProviderTests()
-        {
-            KTCommonResource.KTDataRequestUri = Base;
-        }
 
         private IContentsStoreModel Parse(Enum type, string xml)
         {
@@ -33,7 +26,7 @@ namespace KTMusicStorePlugin.Tests
 
         private string Uri(Enum type, IContentsStoreModel model = null, string page = "1")
         {
-            return _provider.GetUri(new DataRequestParam(type, model, page)).Substring(Base.Length);
+            return _provider.GetUri(new DataRequestParam(type, model, page)).Substring(KTCommonResource.KTDataRequestUri.Length);
         }
 
         #region ParseData

@@ -1,6 +1,7 @@
 using Kies.Plugin.MusicStore.Core;
 using StoreLib = Kies.Plugin.StoreLib;
 using Kies.Plugin.MusicStore.CP.KTMusic.ViewModels;
+using Kies.Plugin.MusicStore.CP.KTMusic.Views;
 
 namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
 {
@@ -26,5 +27,16 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
             return v;
         }
 
+        /// <summary>
+        /// Joins each of the plug-in's pages to its view.
+        /// </summary>
+        public override object CreateView(StoreLib.Navigation.INavigatableVM viewModel)
+        {
+            if (viewModel is KTMyDownloadVM)
+                return new KTMyDownloadView { DataContext = viewModel };
+            if (viewModel is KTMyAccountVM)
+                return new KTMyAccountView { DataContext = viewModel };
+            return base.CreateView(viewModel);
+        }
     }
 }

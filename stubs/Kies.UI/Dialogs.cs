@@ -1,6 +1,7 @@
 // Stand-in for the host program, which is not available here: the host's message box and the
 // list control its views use. There is no screen, so a message is written to the console.
 using System;
+using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -42,9 +43,26 @@ namespace Kies.UI.Dialogs
 namespace Kies.UI.Controls
 {
     /// <summary>
-    /// The host's list view that allows dragging several items; a plain list view here.
+    /// The host's list view that allows dragging several items; a plain list view here. Its
+    /// selection can be bound (SelectedItemsList).
     /// </summary>
     public class MultiDragListView : ListView
     {
+        public static readonly DependencyProperty SelectedItemsListProperty =
+            DependencyProperty.Register("SelectedItemsList", typeof(IList), typeof(MultiDragListView));
+
+        public MultiDragListView()
+        {
+            SelectionChanged += (sender, e) => SelectedItemsList = SelectedItems;
+        }
+
+        /// <summary>
+        /// The selected items.
+        /// </summary>
+        public IList SelectedItemsList
+        {
+            get { return (IList)GetValue(SelectedItemsListProperty); }
+            set { SetValue(SelectedItemsListProperty, value); }
+        }
     }
 }

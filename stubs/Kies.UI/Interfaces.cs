@@ -47,20 +47,20 @@ namespace Kies.Interface.MainUI
 namespace Kies.Interface.Multimedia
 {
     /// <summary>
-    /// Media kinds the host's file-format manager tells apart. The category flags sit in the high
-    /// bits, the format in the low bits.
+    /// Media kinds the host's file-format manager tells apart. The category sits in the high bits
+    /// (CategoryFlagMask); each format value carries its category.
     /// </summary>
     [Flags]
     public enum EMediaType
     {
         UnknownType = 0,
-        DcfType = 0x0001,
-        HumaxDRMType = 0x0002,
-        VIDEO = 0x0010,
-        EXT_MM_VIDEO = 0x0020,
         CategoryNormalContents = 0x1000,
         CategoryDRMContents = 0x2000,
-        CategoryFlagMask = 0xF000
+        CategoryFlagMask = 0xF000,
+        DcfType = CategoryNormalContents | 0x01,
+        VIDEO = CategoryNormalContents | 0x10,
+        EXT_MM_VIDEO = CategoryNormalContents | 0x20,
+        HumaxDRMType = CategoryDRMContents | 0x01
     }
 }
 

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using Kies.Plugin.MusicStore.CP.KTMusic.Core;
-using Kies.Plugin.MusicStore.CP.KTMusic.Models.KTCommonResource;
+using static Kies.Plugin.MusicStore.CP.KTMusic.Models.KTCommonResource;
 using Kies.MVVM;
 using Kies.MVVM.Views;
 using Kies.Plugin.MusicStore.Core;
@@ -60,6 +60,23 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels.Member
             }
         }
 
+        private KTPayList _payList;
+        /// <summary>
+        /// The page of the payment history shown; null while loading or after an error.
+        /// </summary>
+        public KTPayList PayList
+        {
+            get
+            {
+                return _payList;
+            }
+            set
+            {
+                _payList = value;
+                OnPropertyChanged("PayList");
+            }
+        }
+
         private ICommand _listPagingChangedCommand;
         public ICommand ListPagingChangedCommand
         {
@@ -84,9 +101,18 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels.Member
             {                
                 CurrentPageNumber = paramCurrentPageNumber;
             }
-            // Request type and model are left null on purpose; only the page number varies between
-            // requests.
-            RequestData(new DataRequestParam((Enum)null, (IContentsStoreModel)null, CurrentPageNumber));
+            // The model is left null, so the provider asks for today's payments; only the page
+            // number varies between requests.
+            RequestData(new DataRequestParam(KTDataRequestTypes.BillingUseList, (IContentsStoreModel)null, CurrentPageNumber));
+        }
+
+        /// <summary>
+        /// Keeps the page of the payment history where the view binds it.
+        /// </summary>
+        public override void OnModelLoaded(ModelLoadedEventArgs args)
+        {
+            base.OnModelLoaded(args);
+            PayList = args.Model as KTPayList;
         }
         #endregion Public Methods
     }

@@ -1,0 +1,154 @@
+// Stand-in for the host program, which is not available here: the services the host hands a
+// plug-in it loads. The log writes to the console; there is no screen, so the folder dialog is
+// never confirmed; devices are hardware, so none is connected unless a caller connects one; DRM
+// licensing is the host's licence service, which refuses every licence here.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Kies.Interface.Device;
+using Kies.Interface.Framework;
+using Kies.Interface.MainUI;
+using Kies.Interface.Multimedia;
+using Kies.Interface.Multimedia.DRM;
+using Kies.Interface.Util;
+
+namespace Kies.Plugin.MusicStore.Core
+{
+    /// <summary>
+    /// The host's services as a plug-in sees them.
+    /// </summary>
+    public class KiesPluginHost : IPluginHost, IKiesLogger, IEnvironVar, ICommonDialog, IDRMService, IFileFormatManager
+    {
+        public KiesPluginHost(string defaultAudioFolder, string defaultVideoFolder)
+        {
+            DefaultAudioFolder = defaultAudioFolder;
+            DefaultVideoFolder = defaultVideoFolder;
+        }
+
+        #region IPluginHost
+
+        public IKiesLogger KiesLogger => this;
+
+        public IEnvironVar EnvironVar => this;
+
+        public ICommonDialog CommonDialog => this;
+
+        public IDeviceCenter DeviceCenter { get; } = new DeviceCenter();
+
+        public IDRMService DRMManager => this;
+
+        public IFileFormatManager FileFormatManager => this;
+
+        #endregion
+
+        #region Services
+
+        public void Log(string message)
+        {
+            Kies.Interface.Util.KiesLogger.Log(message);
+        }
+
+        public string DefaultAudioFolder { get; private set; }
+
+        public string DefaultVideoFolder { get; private set; }
+
+        public IOpenFolderDialog OpenFolderDlg => new OpenFolderDialog();
+
+        public IDRMManager GetDRMManager()
+        {
+            return new RefusingDRMManager();
+        }
+
+        /// <summary>
+        /// An existing file is normal content; the stand-in cannot read DRM headers.
+        /// </summary>
+        public EMediaType RetrieveFileMediaType(string filePath)
+        {
+            return File.Exists(filePath) ? EMediaType.CategoryNormalContents : EMediaType.UnknownType;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// The folder dialog; with no user to confirm it, it is always cancelled.
+        /// </summary>
+        private class OpenFolderDialog : IOpenFolderDialog
+        {
+            public string SelectedPath { get; private set; }
+
+            public void Init(bool showNewFolderButton, string selectedPath)
+            {
+                SelectedPath = selectedPath;
+            }
+
+            public bool ShowDialog()
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The licence service, which refuses every licence here.
+        /// </summary>
+        private class RefusingDRMManager : IDRMManager
+        {
+            public bool IssueLicense(string userId, string userNo, string filePath, ref string url, ref int error, bool isPermanent, bool isUnregisteredDevice)
+            {
+                error = -1;
+                return false;
+            }
+
+            public void Dispose()
+            {
+            }
+        }
+    }
+
+    /// <summary>
+    /// The connected devices: none, unless a caller connects one.
+    /// </summary>
+    public class DeviceCenter : IDeviceCenter
+    {
+        private readonly Dictionary<IDeviceInfo, IDeviceHelper> _devices = new Dictionary<IDeviceInfo, IDeviceHelper>();
+
+        public event DeviceEventHandler OnDeviceConnected;
+
+        public event DeviceEventHandler OnDeviceDisconnected;
+
+        /// <summary>
+        /// Connects a device and tells the listeners.
+        /// </summary>
+        public void Connect(IDeviceInfo device, IDeviceHelper helper)
+        {
+            _devices[device] = helper;
+            OnDeviceConnected?.Invoke(helper);
+        }
+
+        /// <summary>
+        /// Disconnects a device and tells the listeners.
+        /// </summary>
+        public void Disconnect(IDeviceInfo device)
+        {
+            var helper = GetDeviceHelper(device);
+            _devices.Remove(device);
+            OnDeviceDisconnected?.Invoke(helper);
+        }
+
+        public IEnumerable<IDeviceInfo> GetConnectedDeviceList()
+        {
+            return _devices.Keys.ToList();
+        }
+
+        public IEnumerable<IDeviceInfo> GetDeviceListForKTStore(bool includeFirmwareOnly)
+        {
+            return _devices.Keys.Where(d => includeFirmwareOnly || !d.IsFirmwareOnly).ToList();
+        }
+
+        public IDeviceHelper GetDeviceHelper(IDeviceInfo device)
+        {
+            IDeviceHelper helper;
+            return device != null && _devices.TryGetValue(device, out helper) ? helper : null;
+        }
+    }
+}
