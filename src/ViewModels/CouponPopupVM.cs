@@ -1,7 +1,7 @@
 using Kies.MVVM;
 using Kies.Plugin.MusicStore.CP.KTMusic.Core;
 using Kies.Plugin.MusicStore.CP.KTMusic.Models;
-using Kies.Plugin.MusicStore.CP.KTMusic.Models.KTCommonResource;
+using static Kies.Plugin.MusicStore.CP.KTMusic.Models.KTCommonResource;
 using Kies.Plugin.MusicStore.Models;
 using Kies.Plugin.MusicStore.ViewModels;
 using Kies.Plugin.StoreLib.Arguments;

@@ -30,7 +30,7 @@ using Kies.Plugin.StoreLib.Popup;
 using Kies.Plugin.StoreLib.WebData;
 using Kies.UI.Dialogs;
 using Kies.Interface.Framework;
-using KTMusicStorePlugin.Plugin;
+using static KTMusicStorePlugin.Plugin;
 using System.Windows.Threading;
 using Kies.Plugin.MusicStore.Models;
 
@@ -2885,7 +2885,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         /// </summary>
         private void SetMusicDownloadInfo(ref ContentsContainer contentContainer)
         {
-            contentContainer.ContentType = (int)ContentType.CT_MUSIC;            
+            contentContainer.ContentType = (int)EContentsType.MUSIC;            
 
             if (_choicedPackage == (int)PackageType.Period)
             {
@@ -2923,7 +2923,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
         private void SetMusicVideoDownloadInfo(ref ContentsContainer contentContainer)
         {
-            contentContainer.ContentType = (int)ContentType.CT_MUSICVIDEO;
+            contentContainer.ContentType = (int)EContentsType.MUSICVIDEO;
             // Videos always use DRM type 1, and the resolution follows the screen option.
             _drmType = 1;
 

@@ -111,6 +111,25 @@ namespace Kies.Plugin.MusicStore.Models
         MusicVideo
     }
 
+    /// <summary>
+    /// How a purchase is paid: by the period ticket, from the own pack, or item by item.
+    /// </summary>
+    public enum PackageType
+    {
+        Period,
+        OwnPack,
+        Private
+    }
+
+    /// <summary>
+    /// Whether an item bought item by item is kept for good or only while a ticket lasts.
+    /// </summary>
+    public enum PermanentType
+    {
+        BuyPermanent,
+        BuyTemporary
+    }
+
     #endregion
 
     #region Browsing
