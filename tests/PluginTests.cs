@@ -28,6 +28,7 @@ namespace KTMusicStorePlugin.Tests
             Assert.NotNull(KTMusicStorePlugin.Plugin.PluginHost);
             Assert.IsType<KTDataProvider>(cpInfo.GetDataProvider());
             Assert.IsType<KTNavigationProvider>(cpInfo.GetNavigationProvider());
+            Assert.IsType<KTPopupProvider>(cpInfo.GetPopupProvider());
             Assert.IsType<KTDownloadProvider>(cpInfo.GetDownloadProvider());
             Assert.IsType<KTSignInProvider>(cpInfo.GetSignInProvider());
             Assert.True(cpInfo.GetSignInProvider().GetSignInState());

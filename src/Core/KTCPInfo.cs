@@ -15,6 +15,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
 
         private readonly KTDataProvider _dataProvider = new KTDataProvider();
         private readonly KTNavigationProvider _navigationProvider = new KTNavigationProvider();
+        private readonly KTPopupProvider _popupProvider = new KTPopupProvider();
         private readonly KTDownloadProvider _downloadProvider = new KTDownloadProvider();
         private readonly KTSignInProvider _signInProvider = new KTSignInProvider();
 
@@ -34,7 +35,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
 
         public IPopupProvider GetPopupProvider()
         {
-            return null;
+            return _popupProvider;
         }
 
         public IDownloadProvider GetDownloadProvider()

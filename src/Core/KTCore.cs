@@ -134,7 +134,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
     /// <summary>
     /// SignIn=3 makes SupportDeviceList 4, KTDownload 5 and KTMyDownload 6. Coupon through
     /// ProductRenewal run from 10000 to 10004. StoreVideoAlramMessageBox resets the count to 13, so
-    /// QuavilorMobileNotice is 14. New members must not reuse a value.
+    /// QuavilorMobileNotice is 14. UnlimitedPackageTreminatedNotice and ContinuousAgreement go on
+    /// from 10005. New members must not reuse a value.
     /// </summary>
     public enum KTPopupTypes
     {
@@ -155,6 +156,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
          /// </summary>
          StoreVideoAlramMessageBox = 13,
          QuavilorMobileNotice,
+         UnlimitedPackageTreminatedNotice = 10005,
+         ContinuousAgreement
     }
 
     public enum KTPopupOptionTypes

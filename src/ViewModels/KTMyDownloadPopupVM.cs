@@ -58,6 +58,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             set
             {
                 _purchasedContentsCount = value;
+                PurchasedContentsCountString = value.ToString();
             }
         }
 
@@ -879,8 +880,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     }
                     else
                     {
-                        _audioDownPath = DownloadItem.MyComputerDirectDragDownload;
-                        _videoDownPath = DownloadItem.MyComputerDirectDragDownload;
+                        _audioDownPath = _downloadGoods.MyComputerDirectDragDownload;
+                        _videoDownPath = _downloadGoods.MyComputerDirectDragDownload;
                     }
                 }
             }

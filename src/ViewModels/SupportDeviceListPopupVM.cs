@@ -87,7 +87,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             base.RequestInitializingData();
             // The property name is passed with the request so that IsDeviceListLoading can reflect
             // the loading state.
-            base.RequestData(new DataRequestParam(MusicStore.Core.DataRequestTypes.SupportDeviceList), ReflectionUtility.GetPropertyName(() => IsDeviceListLoading));
+            base.RequestData(new DataRequestParam(MusicStore.Core.DataRequestTypes.MachinePcList), ReflectionUtility.GetPropertyName(() => IsDeviceListLoading));
         }
 
         public override void OnModelLoaded(ModelLoadedEventArgs args)
@@ -96,7 +96,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
             switch ((MusicStore.Core.DataRequestTypes)args.DataRequestParam.DataRequestType)
             {
-                case MusicStore.Core.DataRequestTypes.SupportDeviceList:
+                case MusicStore.Core.DataRequestTypes.MachinePcList:
                     SupportDeviceList = args.Model as DeviceList;
 					break;
 				default:

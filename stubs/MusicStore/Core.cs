@@ -369,7 +369,6 @@ namespace Kies.Plugin.MusicStore.Core
         StoreSetting,
         StreamingSongInfo,
         StringResource,
-        SupportDeviceList,
         TodaysStar,
         TodaysStarSongList,
         TopRatedItemList,

@@ -110,14 +110,14 @@ namespace StoreServer
 
             for (int i = 1; i <= 6; i++)
             {
-                _couponCodes["CPN000" + i] = "Gift coupon " + i;
-                _coupons.Insert(0, new Coupon { Code = "CPN000" + i, ChargeNo = "CH000" + i, Name = "Gift coupon " + i, Used = i >= 5 });
+                _couponCodes["GIFT-0000-0000-000" + i] = "Gift coupon " + i;
+                _coupons.Insert(0, new Coupon { Code = "GIFT-0000-0000-000" + i, ChargeNo = "CH000" + i, Name = "Gift coupon " + i, Used = i >= 5 });
                 _coupons[0].RegDate = new DateTime(2024, 1, i);
             }
 
-            _couponCodes["CPN1000A"] = "Gift coupon 1000";
-            _couponCodes["CPN2000B"] = "Gift coupon 2000";
-            _couponCodes["CPN3000C"] = "Gift coupon 3000";
+            _couponCodes["GIFT-1000-AAAA-0001"] = "Gift coupon 1000";
+            _couponCodes["GIFT-2000-BBBB-0002"] = "Gift coupon 2000";
+            _couponCodes["GIFT-3000-CCCC-0003"] = "Gift coupon 3000";
             _devices.Add(new Device { Seq = 1, ServiceCode = "S", DeviceType = "M", ModelName = "Player A1", SerialNo = "SN-0001" });
             _devices[0].RegistDate = new DateTime(2024, 1, 2);
 
