@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -24,6 +25,7 @@ namespace Host
         private static int Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 8700;
+            SynchronizationContext.SetSynchronizationContext(new HostSynchronizationContext());
             using (var server = new StoreWebServer(port))
             {
                 server.Start();
@@ -87,6 +89,26 @@ namespace Host
                 {
                     Console.WriteLine("  {0} {1} {2} registered {3}", device.DeviceSeq, device.DeviceModelName, device.SerialNo, device.RegistDate);
                 }
+
+                var container = new ContentsContainer { IsDrm = "N", DrmFileType = "1" };
+                container.AddContent("S003");
+                var downloadInfo = (KTSongListDownloadInfo)Request(KTDataRequestTypes.DownloadMusicInfo, container);
+                var song = downloadInfo.KTSongDownloadInfos.First();
+                Console.WriteLine("Download info for {0}: {1}", song.SongUid, song.DownloadUrl);
+                var musicFolder = KTMusicStorePlugin.Plugin.PluginHost.EnvironVar.DefaultAudioFolder;
+                Directory.CreateDirectory(musicFolder);
+                var downloadProvider = (KTDownloadProvider)MusicStoreManager.Instance.CPInfo.GetDownloadProvider();
+                bool arrived = false;
+                downloadProvider.ContentDownloadProcess += (sender, e) =>
+                {
+                    Console.WriteLine("  {0} {1}% {2}", e.Status, e.CurrentPercentage, e.DisplayItem);
+                    arrived |= e.CurrentPercentage == 100;
+                };
+                var downloader = new KTContentsDownloader(song.DownloadUrl, musicFolder + "\\" + song.ArtistName + "-" + song.SongTitle + ".mp3", new List<DownloadSelectItems>(), false, 0, true, null);
+                downloadProvider.AddDownloadItem(downloader);
+                WaitFor(() => arrived && !downloader._webClient.IsBusy);
+                Thread.Sleep(500);
+                Console.WriteLine("File {0}: {1} bytes", downloader.FileFullPath, new FileInfo(downloader.FileFullPath).Length);
             }
             return 0;
         }

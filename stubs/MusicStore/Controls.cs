@@ -1,6 +1,6 @@
 // Stand-in for the host program, which is not available here: the music store's paging control
-// (Kies.Plugin.MusicStore.Views.Controls). It shows the page and hands the page the user moves to,
-// as a string, to ListPagingChangedCommand.
+// (Kies.Plugin.MusicStore.Views.Controls). It shows the page bound to CurrentPageNumber and hands
+// the page the user moves to, as a string, to ListPagingChangedCommand.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -78,7 +78,7 @@ namespace Kies.Plugin.MusicStore.Views.Controls
         #endregion
 
         /// <summary>
-        /// Moves to a page between the first and the last, and tells the command.
+        /// Asks the command for a page between the first and the last.
         /// </summary>
         private void MoveTo(int page)
         {
@@ -89,8 +89,7 @@ namespace Kies.Plugin.MusicStore.Views.Controls
             {
                 return;
             }
-            CurrentPageNumber = page.ToString();
-            ListPagingChangedCommand.Execute(CurrentPageNumber);
+            ListPagingChangedCommand.Execute(page.ToString());
         }
     }
 }

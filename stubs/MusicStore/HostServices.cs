@@ -1,11 +1,13 @@
 // Stand-in for the host program, which is not available here: the services the host hands a
 // plug-in it loads. The log writes to the console; there is no screen, so the folder dialog is
 // never confirmed; devices are hardware, so none is connected unless a caller connects one; DRM
-// licensing is the host's licence service, which refuses every licence here.
+// licensing is the host's licence service, which refuses every licence here. The host's UI thread
+// is replaced by a context that runs posted work on a worker thread.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Kies.Interface.Device;
 using Kies.Interface.Framework;
 using Kies.Interface.MainUI;
@@ -149,6 +151,29 @@ namespace Kies.Plugin.MusicStore.Core
         {
             IDeviceHelper helper;
             return device != null && _devices.TryGetValue(device, out helper) ? helper : null;
+        }
+    }
+
+    /// <summary>
+    /// Stands in for the host's UI thread: work posted to it (request replies, a download's
+    /// completion) runs on a worker thread, and what fails there is logged, as the host's
+    /// window would report it. Completion work that needs WPF fails here, since WPF is not.
+    /// </summary>
+    public class HostSynchronizationContext : SynchronizationContext
+    {
+        public override void Post(SendOrPostCallback callback, object state)
+        {
+            ThreadPool.QueueUserWorkItem(s =>
+            {
+                try
+                {
+                    callback(state);
+                }
+                catch (Exception e)
+                {
+                    Kies.Interface.Util.KiesLogger.Log("[UI thread] " + e.GetType().Name + ": " + e.Message);
+                }
+            });
         }
     }
 }
