@@ -23,20 +23,6 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
         /// </summary>
         public event DownloadProcessEventHandler ContentDownloadProcess;
 
-        /// <summary>
-        /// The downloaders queued so far.
-        /// </summary>
-        public IList<KTContentsDownloader> DownloadItems
-        {
-            get
-            {
-                lock (_lock)
-                {
-                    return _downloadItems.ToArray();
-                }
-            }
-        }
-
         #region IDownloadProvider
 
         public void AddWebClient(WebClient webClient)

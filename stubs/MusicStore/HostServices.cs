@@ -1,6 +1,6 @@
 // Stand-in for the host program, which is not available here: the services the host hands a
 // plug-in it loads. The log writes to the console; there is no screen, so the folder dialog is
-// never confirmed; devices are hardware, so none is connected unless a caller connects one; DRM
+// never confirmed; devices are hardware, so none is connected; DRM
 // licensing is the host's licence service, which refuses every licence here. The host's UI thread
 // is replaced by a context that runs posted work on a worker thread.
 using System;
@@ -108,49 +108,35 @@ namespace Kies.Plugin.MusicStore.Core
     }
 
     /// <summary>
-    /// The connected devices: none, unless a caller connects one.
+    /// The connected devices. Devices are hardware, and none is connected here.
     /// </summary>
     public class DeviceCenter : IDeviceCenter
     {
-        private readonly Dictionary<IDeviceInfo, IDeviceHelper> _devices = new Dictionary<IDeviceInfo, IDeviceHelper>();
-
-        public event DeviceEventHandler OnDeviceConnected;
-
-        public event DeviceEventHandler OnDeviceDisconnected;
-
-        /// <summary>
-        /// Connects a device and tells the listeners.
-        /// </summary>
-        public void Connect(IDeviceInfo device, IDeviceHelper helper)
+        public event DeviceEventHandler OnDeviceConnected
         {
-            _devices[device] = helper;
-            OnDeviceConnected?.Invoke(helper);
+            add { }
+            remove { }
         }
 
-        /// <summary>
-        /// Disconnects a device and tells the listeners.
-        /// </summary>
-        public void Disconnect(IDeviceInfo device)
+        public event DeviceEventHandler OnDeviceDisconnected
         {
-            var helper = GetDeviceHelper(device);
-            _devices.Remove(device);
-            OnDeviceDisconnected?.Invoke(helper);
+            add { }
+            remove { }
         }
 
         public IEnumerable<IDeviceInfo> GetConnectedDeviceList()
         {
-            return _devices.Keys.ToList();
+            return Enumerable.Empty<IDeviceInfo>();
         }
 
         public IEnumerable<IDeviceInfo> GetDeviceListForKTStore(bool includeFirmwareOnly)
         {
-            return _devices.Keys.Where(d => includeFirmwareOnly || !d.IsFirmwareOnly).ToList();
+            return Enumerable.Empty<IDeviceInfo>();
         }
 
         public IDeviceHelper GetDeviceHelper(IDeviceInfo device)
         {
-            IDeviceHelper helper;
-            return device != null && _devices.TryGetValue(device, out helper) ? helper : null;
+            return null;
         }
     }
 

@@ -202,26 +202,18 @@ namespace Kies.Plugin.MusicStore.ViewModels
         #endregion
 
         /// <summary>
-        /// Keeps the popup's placement and asks for its first data.
+        /// Keeps the popup's title and asks for its first data. The stand-in has no window, so
+        /// the close button and placement are not kept.
         /// </summary>
         protected MusicStorePopupVMBase(string popupTitle, bool hasCloseButton, bool isFullScreenMode, bool isCenterScreen)
         {
             PopupTitle = popupTitle;
-            HasCloseButton = hasCloseButton;
-            IsFullScreenMode = isFullScreenMode;
-            IsCenterScreen = isCenterScreen;
             RequestInitializingData();
         }
 
         #region Properties
 
         public string PopupTitle { get; private set; }
-
-        public bool HasCloseButton { get; private set; }
-
-        public bool IsFullScreenMode { get; private set; }
-
-        public bool IsCenterScreen { get; private set; }
 
         /// <summary>
         /// The popup's result; setting it closes the popup.

@@ -74,9 +74,6 @@ namespace StoreServer
         private readonly List<Service> _services = new List<Service>();
         private readonly List<Service> _packages = new List<Service>();
         private readonly List<Payment> _payments = new List<Payment>();
-        private readonly string _noticeTitle = "Service notice";
-        private readonly string _noticeText = "The store stand-in is open.";
-        private readonly string _mobileNoticeState = "before";
         private int _cash;
         private int _point;
         private int _nextNumber = 101;
@@ -158,9 +155,6 @@ namespace StoreServer
             {
                 { "KTStringResource", q => StringResourceReply() },
                 { "StoreSetting", q => Reply(Item("StoreSetting", "SNSArtistBaseURL", DomainName + "/artist.action?artistUid=")) },
-                { "NoticeInfo", q => NoticeReply() },
-                { "MobileServiceNotice", q => MobileNoticeReply() },
-                { "MainPopup", q => MobileNoticeReply() },
                 { "MemberBillingInfo", q => MemberBillingReply() },
                 { "RemainCoin", q => BillingReply(true, null) },
                 { "CouponList", CouponListReply },
@@ -205,20 +199,6 @@ namespace StoreServer
             }
 
             return Reply(resources);
-        }
-
-        private XElement NoticeReply()
-        {
-            string period = Day(DateTime.Today) + " ~ " + Day(DateTime.Today.AddDays(7));
-            return Reply(Item("NoticeInfo", "Title", _noticeTitle, "Text", _noticeText, "Period", period));
-        }
-
-        private XElement MobileNoticeReply()
-        {
-            string page = DomainName + "/mobile.action?page=";
-            return Item("Root", "state", _mobileNoticeState, "imgURL", page + "image", "sammo_login_URL", page + "login",
-                "sam_URL", page + "home", "sammo_home_URL", page + "mobile",
-                "noticeEndDate", DateTime.Today.AddDays(7).ToString("yyyyMMdd"));
         }
 
         private XElement MemberBillingReply()

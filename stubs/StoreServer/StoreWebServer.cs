@@ -135,7 +135,7 @@ namespace StoreServer
                 }
                 else
                 {
-                    string key = path == "/mapping.action" ? query["key"] ?? string.Empty : path == "/Notice.xml" ? "NoticeInfo" : null;
+                    string key = path == "/mapping.action" ? query["key"] ?? string.Empty : null;
                     XElement reply = key == null ? ErrorReply("E404", "Unknown path: " + path) : Dispatch(key, query);
                     string text = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" + reply;
                     Write(context.Response, 200, "text/xml; charset=utf-8", new UTF8Encoding(false).GetBytes(text));
