@@ -1,6 +1,7 @@
 // Stand-in for the host program, which is not available here: the base of a content provider's
 // data provider and navigation provider (Kies.Plugin.MusicStore.Core). The base parsers read a
-// reply's elements into the models' members of the same names, and nothing more.
+// reply's elements into the models' members of the same names, for the members the plug-in
+// reads, and nothing more.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -147,12 +148,12 @@ namespace Kies.Plugin.MusicStore.Core
 
         protected CategoryList ParsingContinentList(XDocument doc)
         {
-            return new CategoryList { Categories = ReadModels<Category>(doc, "Continent") };
+            return new CategoryList();
         }
 
         protected CategoryList ParsingCategoryList(XDocument doc)
         {
-            return new CategoryList { Categories = ReadModels<Category>(doc, "Category") };
+            return new CategoryList();
         }
 
         protected Album GetAlbum(XDocument doc)
@@ -187,7 +188,7 @@ namespace Kies.Plugin.MusicStore.Core
 
         protected ArtistList ParsingArtistList(XDocument doc)
         {
-            return new ArtistList { Artists = ReadModels<Artist>(doc, "Artist") };
+            return new ArtistList();
         }
 
         protected Artist GetArtist(XDocument doc)
@@ -217,13 +218,12 @@ namespace Kies.Plugin.MusicStore.Core
         {
             var commentList = ReadModel<CommentList>(doc.Root.Element("CommentList"));
             commentList.MyValuationInfo = ReadModel<ValuationInfo>(doc.Descendants("MyValuationInfo").FirstOrDefault());
-            commentList.Comments = ReadModels<ValuationInfo>(doc, "Comment");
             return commentList;
         }
 
         protected BbsList ParsingBbsList(XDocument doc)
         {
-            return new BbsList { Items = ReadModels<Bbs>(doc, "Bbs") };
+            return new BbsList();
         }
 
         protected Bbs GetBbs(XDocument doc)
@@ -233,7 +233,7 @@ namespace Kies.Plugin.MusicStore.Core
 
         protected FaqList ParsingFaqList(XDocument doc)
         {
-            return new FaqList { Items = ReadModels<Faq>(doc, "Faq") };
+            return new FaqList();
         }
 
         protected Faq GetFaq(XDocument doc)
@@ -243,7 +243,7 @@ namespace Kies.Plugin.MusicStore.Core
 
         protected MyComputerList ParsingMyComputerList(XDocument doc)
         {
-            return new MyComputerList { Computers = ReadModels<MyComputer>(doc, "MyComputer") };
+            return new MyComputerList();
         }
 
         protected PackageBase ParsingPackageInfo(XDocument doc)

@@ -18,10 +18,6 @@ namespace Kies.Plugin.MusicStore.Models
 
         public string ArtistName { get; set; }
 
-        public string AlbumUid { get; set; }
-
-        public string AlbumName { get; set; }
-
         public string MusicVideoUid { get; set; }
     }
 
@@ -54,8 +50,6 @@ namespace Kies.Plugin.MusicStore.Models
     {
         public string AlbumUid { get; set; }
 
-        public string AlbumName { get; set; }
-
         public string ArtistUid { get; set; }
     }
 
@@ -69,13 +63,10 @@ namespace Kies.Plugin.MusicStore.Models
     public class Artist : IContentsStoreModel
     {
         public string ArtistUid { get; set; }
-
-        public string ArtistName { get; set; }
     }
 
     public class ArtistList : IContentsStoreModel
     {
-        public IList<Artist> Artists { get; set; }
     }
 
     /// <summary>
@@ -137,13 +128,10 @@ namespace Kies.Plugin.MusicStore.Models
     public class Category : IContentsStoreModel
     {
         public string CategoryID { get; set; }
-
-        public string CategoryName { get; set; }
     }
 
     public class CategoryList : IContentsStoreModel
     {
-        public IList<Category> Categories { get; set; }
     }
 
     public class SubCategory : IContentsStoreModel
@@ -174,36 +162,24 @@ namespace Kies.Plugin.MusicStore.Models
         public string ContentUid { get; set; }
 
         public ValuationInfo MyValuationInfo { get; set; }
-
-        public IList<ValuationInfo> Comments { get; set; }
     }
 
     public class Bbs : IContentsStoreModel
     {
         public string BbsSeq { get; set; }
-
-        public string Title { get; set; }
-
-        public string Content { get; set; }
     }
 
     public class BbsList : IContentsStoreModel
     {
-        public IList<Bbs> Items { get; set; }
     }
 
     public class Faq : IContentsStoreModel
     {
         public string FaqSeq { get; set; }
-
-        public string Question { get; set; }
-
-        public string Answer { get; set; }
     }
 
     public class FaqList : IContentsStoreModel
     {
-        public IList<Faq> Items { get; set; }
     }
 
     /// <summary>
@@ -265,7 +241,6 @@ namespace Kies.Plugin.MusicStore.Models
 
     public class MyComputerList : IContentsStoreModel
     {
-        public IList<MyComputer> Computers { get; set; }
     }
 
     /// <summary>
@@ -301,9 +276,6 @@ namespace Kies.Plugin.MusicStore.Models
 
 namespace Kies.Plugin.MusicStore.Models.CommonResource
 {
-    using System;
-    using System.Reflection;
-
     /// <summary>
     /// The music store's own strings. The host loads them from the store (StringResource
     /// request); until then each holds its own name.

@@ -39,8 +39,6 @@ namespace Kies.Plugin.StoreLib.Models
     /// </summary>
     public class Error : IContentsStoreModel
     {
-        public string ErrorCode { get; set; }
-
         public string ErrorMsg { get; set; }
     }
 }
