@@ -19,7 +19,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
         #endregion
 
         /// <summary>
-        /// Raised for every downloader's progress (init, downloading, completed).
+        /// Raised for every queued downloader's progress (downloading, completed); its init event is
+        /// raised in its constructor, before it is queued.
         /// </summary>
         public event DownloadProcessEventHandler ContentDownloadProcess;
 
