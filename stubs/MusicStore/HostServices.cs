@@ -2,8 +2,9 @@
 // plug-in it loads. The log writes to the console; there is no screen, so the folder dialog is
 // never confirmed; devices are hardware, so none is connected; DRM
 // licensing is the host's licence service, which refuses every licence here. The host's UI thread
-// is replaced by a context that runs posted work on a worker thread.
+// is replaced by a context that runs posted work in order on one worker thread.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -142,14 +143,28 @@ namespace Kies.Plugin.MusicStore.Core
 
     /// <summary>
     /// Stands in for the host's UI thread: work posted to it (request replies, a download's
-    /// completion) runs on a worker thread, and what fails there is logged, as the host's
-    /// window would report it. Completion work that needs WPF fails here, since WPF is not.
+    /// progress and completion) runs in order on one worker thread, and what fails there is
+    /// logged, as the host's window would report it. Completion work that needs WPF fails here,
+    /// since WPF is not.
     /// </summary>
     public class HostSynchronizationContext : SynchronizationContext
     {
+        private static readonly BlockingCollection<Action> _posted = new BlockingCollection<Action>();
+
+        static HostSynchronizationContext()
+        {
+            new Thread(() =>
+            {
+                foreach (var work in _posted.GetConsumingEnumerable())
+                {
+                    work();
+                }
+            }) { IsBackground = true }.Start();
+        }
+
         public override void Post(SendOrPostCallback callback, object state)
         {
-            ThreadPool.QueueUserWorkItem(s =>
+            _posted.Add(() =>
             {
                 try
                 {
