@@ -5,7 +5,7 @@ using Kies.Plugin.StoreLib;
 namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
 {
     /// <summary>
-    /// Runs the plug-in's downloads: it starts each queued KTContentsDownloader, hands on their
+    /// Runs the plug-in's downloads: it starts each KTContentsDownloader handed in, hands on their
     /// progress, and keeps the web clients so that DownloadCancel can stop them all.
     /// </summary>
     public class KTDownloadProvider : IDownloadProvider
@@ -13,14 +13,13 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
         #region Fields
 
         private readonly object _lock = new object();
-        private readonly List<KTContentsDownloader> _downloadItems = new List<KTContentsDownloader>();
         private readonly List<WebClient> _webClients = new List<WebClient>();
 
         #endregion
 
         /// <summary>
-        /// Raised for every queued downloader's progress (downloading, completed); its init event is
-        /// raised in its constructor, before it is queued.
+        /// Raised for every started downloader's progress (downloading, completed); its init event is
+        /// raised in its constructor, before it is handed in.
         /// </summary>
         public event DownloadProcessEventHandler ContentDownloadProcess;
 
@@ -35,16 +34,12 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
         }
 
         /// <summary>
-        /// Queues a KTContentsDownloader and starts its download.
+        /// Starts a KTContentsDownloader's download and hands on its progress.
         /// </summary>
         public void AddDownloadItem(object downloadItem)
         {
             var downloader = (KTContentsDownloader)downloadItem;
             downloader.ContentDownloadProcess += (sender, args) => ContentDownloadProcess?.Invoke(sender, args);
-            lock (_lock)
-            {
-                _downloadItems.Add(downloader);
-            }
             downloader.DownloadFileAsync();
         }
 
