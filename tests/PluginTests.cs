@@ -1,4 +1,5 @@
 using System.Linq;
+using Kies.Plugin.MusicStore.CP.KTMusic;
 using Kies.Plugin.MusicStore.CP.KTMusic.Core;
 using Kies.Plugin.MusicStore.Core;
 using Kies.Plugin.MusicStore.Models;
@@ -8,7 +9,7 @@ using Xunit;
 namespace KTMusicStorePlugin.Tests
 {
     /// <summary>
-    /// J1: the plug-in's start, and the host's request path to the store and back.
+    /// J1: the plug-in's start, and the host's request path to the store (and the notice host) and back.
     /// </summary>
     [Collection("Store")]
     public class PluginTests
@@ -48,6 +49,18 @@ namespace KTMusicStorePlugin.Tests
             var loaded = StoreFixture.Request(KTDataRequestTypes.MachinePcInfo);
             Assert.IsType<Error>(loaded.Model);
             Assert.Equal(KTDataRequestTypes.MachinePcInfo, loaded.DataRequestParam.DataRequestType);
+        }
+
+        [Fact]
+        public void NoticesRoundTripFromTheNoticeHost()
+        {
+            var notice = Assert.IsType<ServiceAvailabilityNotice>(StoreFixture.Request(DataRequestTypes.NoticeInfo).Model);
+            Assert.Equal("Store maintenance", notice.Title);
+            Assert.Equal("03:00-05:00", notice.Period);
+
+            var mobile = Assert.IsType<NoticeQuavilorMobilService>(StoreFixture.Request(DataRequestTypes.MobileServiceNotice).Model);
+            Assert.Equal("before", mobile.State);
+            Assert.Equal(_store.Server.DomainName + "/login.action", mobile.LoginURL);
         }
     }
 }

@@ -29,6 +29,7 @@ namespace KTMusicStorePlugin.Tests
             Server = new StoreWebServer(port);
             Server.Start();
             KTCommonResource.KTDataRequestUri = Server.RequestUri;
+            KTCommonResource.KTNoticeRequestUri = Server.DomainName + "/";
             KTCommonResource.KTDataRequestUri_ChargeCash = Server.DomainName + "/chargeCash.action";
             CommonResource.KTDomainName = Server.DomainName;
 

@@ -31,6 +31,7 @@ namespace Host
                 server.Start();
                 KTCommonResource.KTDataRequestUri = server.RequestUri;
                 KTCommonResource.KTDataRequestUri_ChargeCash = server.DomainName + "/chargeCash.action";
+                KTCommonResource.KTNoticeRequestUri = server.DomainName + "/";
                 CommonResource.KTDomainName = server.DomainName;
 
                 var folder = Path.Combine(Path.GetTempPath(), "KTMusicHost");

@@ -1489,12 +1489,12 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
                     case DataRequestTypes.NoticeInfo:
                         // Replaces the whole URI instead of appending to it, so this request goes
                         // to a separate notice host rather than the store's base address.
-                        dataRequestUri = "http://notice.example/Notice.xml";
+                        dataRequestUri = KTCommonResource.KTNoticeRequestUri + "Notice.xml";
                         break;
 
                     case DataRequestTypes.MobileServiceNotice:
                         // Also overwrites the base URI rather than appending to it.
-                        dataRequestUri = "http://notice.example/mapping.action?key=MainPopup";
+                        dataRequestUri = KTCommonResource.KTNoticeRequestUri + "mapping.action?key=MainPopup";
                         break;
                 }
 

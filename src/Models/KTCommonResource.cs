@@ -1,8 +1,8 @@
 namespace Kies.Plugin.MusicStore.CP.KTMusic.Models
 {
     /// <summary>
-    /// The plug-in's shared values. Both addresses are settings: the host (or a test) points them
-    /// at the store it uses.
+    /// The plug-in's shared values. The addresses are settings: the host (or a test) points them
+    /// at the store and the notice host it uses.
     /// </summary>
     public static class KTCommonResource
     {
@@ -10,6 +10,11 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Models
         /// The store's request address; GetUri appends the request type and its parameters.
         /// </summary>
         public static string KTDataRequestUri { get; set; } = "http://musicstore.example/mapping.action?key=";
+
+        /// <summary>
+        /// The notice host's address; the NoticeInfo and MobileServiceNotice requests append their paths to it.
+        /// </summary>
+        public static string KTNoticeRequestUri { get; set; } = "http://notice.example/";
 
         /// <summary>
         /// The store's cash-charge page.

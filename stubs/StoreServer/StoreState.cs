@@ -1,7 +1,7 @@
 // Stand-in for the store's web server, which cannot be had. The example and the tests use it in
 // its place; it listens on the loopback address (127.0.0.1) only. This file holds the in-memory
-// state (catalogue, purchases, coupons, devices, services, payments, balance) and builds every
-// XML reply from it.
+// state (catalogue, purchases, coupons, devices, services, payments, balance, notices) and builds
+// every XML reply from it.
 
 using System;
 using System.Collections.Generic;
@@ -74,6 +74,8 @@ namespace StoreServer
         private readonly List<Service> _services = new List<Service>();
         private readonly List<Service> _packages = new List<Service>();
         private readonly List<Payment> _payments = new List<Payment>();
+        private readonly string[] _serviceNotice = { "Store maintenance", "Downloads pause while the store is serviced.", "03:00-05:00" };
+        private readonly string _mobileNoticeState = "before";
         private int _cash;
         private int _point;
         private int _nextNumber = 101;
@@ -175,7 +177,11 @@ namespace StoreServer
                 { "PaySongResult", q => PayContents(q, false) },
                 { "PayMusicVideoResult", q => PayContents(q, true) },
                 { "PayPackageResult", PayPackage },
-                { "HoldbackInfo", HoldbackInfoReply }
+                { "HoldbackInfo", HoldbackInfoReply },
+                { "Notice.xml", q => Reply(Item("NoticeInfo", "Title", _serviceNotice[0], "Text", _serviceNotice[1], "Period", _serviceNotice[2])) },
+                { "MainPopup", q => Item("Root", "state", _mobileNoticeState, "imgURL", DomainName + "/notice.png",
+                    "sammo_login_URL", DomainName + "/login.action", "sam_URL", DomainName + "/home.action",
+                    "sammo_home_URL", DomainName + "/mobile.action", "noticeEndDate", Day(DateTime.Today.AddDays(7))) }
             };
         }
 

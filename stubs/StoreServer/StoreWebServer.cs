@@ -15,7 +15,7 @@ namespace StoreServer
 {
     /// <summary>
     /// A small working replacement of the store's web server on <c>http://127.0.0.1:{port}/</c>:
-    /// <c>/mapping.action?key=...</c> answers XML, <c>/download.action</c> serves files.
+    /// <c>/mapping.action?key=...</c> and the notice host's <c>/Notice.xml</c> answer XML, <c>/download.action</c> serves files.
     /// </summary>
     public partial class StoreWebServer : IDisposable
     {
@@ -135,7 +135,8 @@ namespace StoreServer
                 }
                 else
                 {
-                    string key = path == "/mapping.action" ? query["key"] ?? string.Empty : null;
+                    // The notice host's file is answered as a request of its own name.
+                    string key = path == "/mapping.action" ? query["key"] ?? string.Empty : path == "/Notice.xml" ? "Notice.xml" : null;
                     XElement reply = key == null ? ErrorReply("E404", "Unknown path: " + path) : Dispatch(key, query);
                     string text = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" + reply;
                     Write(context.Response, 200, "text/xml; charset=utf-8", new UTF8Encoding(false).GetBytes(text));
