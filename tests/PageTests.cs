@@ -62,12 +62,14 @@ namespace KTMusicStorePlugin.Tests
             var history = Navigate<KTMyAccountVM>(MusicStoreViewTypes.MyInformation, new SingleStringModel("PurchasedHistoryTab"));
             StoreFixture.WaitFor(() => history.PaymentListVM.PayList != null);
             Assert.Equal(0, history.SelectedTabIndex);
-            Assert.Equal("22", history.PaymentListVM.PayList.TotalCount);
+            // 22 payments today, and one more once the package payment test has run.
+            var total = int.Parse(history.PaymentListVM.PayList.TotalCount);
+            Assert.InRange(total, 22, 23);
             Assert.Equal(20, history.PaymentListVM.PayList.PayList.Count());
             var firstPage = history.PaymentListVM.PayList;
             history.PaymentListVM.ListPagingChangedCommand.Execute("2");
             StoreFixture.WaitFor(() => history.PaymentListVM.PayList != firstPage);
-            Assert.Equal(2, history.PaymentListVM.PayList.PayList.Count());
+            Assert.Equal(total - 20, history.PaymentListVM.PayList.PayList.Count());
 
             var devices = Navigate<KTMyAccountVM>(MusicStoreViewTypes.RegisteredDeviceMainView, new SingleStringModel("RegisteredDeviceTab"));
             StoreFixture.WaitFor(() => devices.MyDeviceList != null);

@@ -11,13 +11,16 @@ namespace KTMusicStorePlugin.Tests
 {
     /// <summary>
     /// J10, J11, J14, J15: popup view models as the popup provider creates them, against the
-    /// store-server stand-in.
+    /// store-server stand-in; J12's package payment through the host's request path.
     /// </summary>
     [Collection("Store")]
     public class PopupTests
     {
+        private readonly StoreFixture _store;
+
         public PopupTests(StoreFixture store)
         {
+            _store = store;
         }
 
         private static CouponPopupVM Coupon(string code)
@@ -104,6 +107,28 @@ namespace KTMusicStorePlugin.Tests
                 popup.MoveYeppCommand.Execute("1");
             }
             Assert.Equal(count - 1, popup.SelectedYeppIndex);
+        }
+
+        [Fact]
+        public void PackagePaymentNeedsABalanceAndHeadsThePurchaseHistory()
+        {
+            var package = new KTPackageResultParam { PayType = "cash", ProdId = "P_OWNPACK40", CollId = "C1", PaySeqNo = "SEQ7001", Cash = "6000", Point = "0" };
+            Assert.Equal("Fail", ((KTBillingInfo)StoreFixture.Request(KTDataRequestTypes.PayPackageResult, package).Model).ResultMessage);
+
+            _store.Server.SetBalance(8000, 0);
+            try
+            {
+                var paid = (KTBillingInfo)StoreFixture.Request(KTDataRequestTypes.PayPackageResult, package).Model;
+                Assert.Equal("Success", paid.ResultMessage);
+                Assert.Equal("2000", paid.Cash);
+                var history = ((KTPayList)StoreFixture.Request(KTDataRequestTypes.BillingUseList).Model).PayList;
+                Assert.Equal("Own Pack 40 songs", history.First().ServiceName);
+                Assert.Equal("6000", history.First().PayPrice);
+            }
+            finally
+            {
+                _store.Server.SetBalance(0, 0);
+            }
         }
     }
 }
