@@ -218,6 +218,18 @@ namespace KTMusicStorePlugin.Tests
             Assert.Equal("MachineRegister&applyServiceType=01&deviceType=MP3&modelName=Player&serialNo=UID1", Uri(KTDataRequestTypes.MachineRegister, device));
         }
 
+        [Fact]
+        public void HostListsAndReviewsSendTheLetterTheirTypeNames()
+        {
+            Assert.Equal("Download&contentType=S&dataPerPage=15&currentPage=2", Uri(DataRequestTypes.DownloadSongList, page: "2"));
+            Assert.Equal("Download&contentType=M&dataPerPage=15&currentPage=1", Uri(DataRequestTypes.DownloadMusicVideoList));
+            Assert.Equal("BuyPackage&contentType=M&dataPerPage=20&currentPage=1", Uri(DataRequestTypes.BuyPackageMVList));
+            Assert.Equal("BuyPackage&contentType=S&dataPerPage=20&currentPage=1", Uri(DataRequestTypes.BuyPackageSongList));
+            var review = new CommentList { ContentUid = "A1", MyValuationInfo = new ValuationInfo { CvSeq = "3", Point = "4", UserReview = "good" } };
+            Assert.Equal("ReviewEval&valuationAction=I&contentType=A&contentUid=A1&cvSeq=3&point=4&userReview=good", Uri(DataRequestTypes.ReviewEvalInsert, review));
+            Assert.Contains("valuationAction=D&", Uri(DataRequestTypes.ReviewEvalDelete, review));
+        }
+
         #endregion
     }
 }

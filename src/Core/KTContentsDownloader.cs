@@ -124,6 +124,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core {
                     }
                     mo.Dispose();
                 }
+                moc.Dispose();
+                mcMac.Dispose();
 
                 MacAddress = MacAddress.Replace(":", "-");
 
@@ -239,6 +241,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core {
                             } catch (IOException) { }
                         }
 
+                        if (fsFileStream != null)
+                            fsFileStream.Close();
                         if (msFileStream != null)
                             msFileStream.Close();
                         if (readFileStream != null)
@@ -347,9 +351,9 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core {
         }
 
         /// <summary>
-        /// Queues one transfer for each selected device. The first transfer uses the initial Set on
-        /// line 377; later ones wait on _resetEvent, which TransferToDevice sets only on a file I/O
-        /// error or device removal.
+        /// Queues one transfer for each selected device. The first transfer uses the initial Set;
+        /// later ones wait on _resetEvent, which TransferToDevice sets when the previous transfer
+        /// ends.
         /// </summary>
         private void RoutedCompleteMsg(object filePath) {
             string[] strFilePath = new string[] { filePath as string };
@@ -418,10 +422,11 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core {
         }
 
         /// <summary>
-        /// Always returns true; only errors release the next waiting transfer.
+        /// Always returns true; success, a file I/O error or a device removal releases the next
+        /// waiting transfer.
         /// </summary>
         private bool TransferToDevice(CallbackInfo info) {
-            if (info.Status == CallStatus.FileIOError || info.Status == CallStatus.InterruptedByDeviceRemove) {
+            if (info.Status == CallStatus.Success || info.Status == CallStatus.FileIOError || info.Status == CallStatus.InterruptedByDeviceRemove) {
                 _resetEvent.Set();
             }
             return true;

@@ -1159,10 +1159,10 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
                     case DataRequestTypes.ReviewEvalInsert:
                     case DataRequestTypes.ReviewEvalUpdate:
                     case DataRequestTypes.ReviewEvalDelete:
-                        // Takes six characters from position 5 of the enum name and lowercases
-                        // them. Only the exact words insert, update and delete are turned into I,
-                        // U and D. Any other slice is sent lowercased as it is.
-                        string valuationAction = dataRequestParam.DataRequestType.ToString().Substring(5, 6).ToLower();
+                        // Takes the six characters after "ReviewEval" in the enum name and
+                        // lowercases them. Only the exact words insert, update and delete are
+                        // turned into I, U and D. Any other slice is sent lowercased as it is.
+                        string valuationAction = dataRequestParam.DataRequestType.ToString().Substring(10, 6).ToLower();
                         if (valuationAction.Equals("insert"))
                             valuationAction = "I";
                         else if (valuationAction.Equals("update"))
@@ -1256,24 +1256,21 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
 
                     case DataRequestTypes.DownloadSongList:
                     case DataRequestTypes.DownloadMusicVideoList:
-                        // Remove(8) keeps only the first eight characters of the enum name. The
-                        // single character at index 9 of the name becomes contentType. The name
-                        // must have at least 10 characters, or Substring throws.
+                        // Remove(8) keeps only "Download" of the enum name. The single character
+                        // at index 8 of the name, S or M, becomes contentType.
                         dataRequestUri += dataRequestParam.DataRequestType.ToString().Remove(8) +
                                           String.Format("&contentType={0}&dataPerPage={1}&currentPage={2}",
-                                                        dataRequestParam.DataRequestType.ToString().Substring(9, 1),
+                                                        dataRequestParam.DataRequestType.ToString().Substring(8, 1),
                                                         15, dataRequestParam.PageNumber);
                         break;
 
                     case DataRequestTypes.BuyPackageSongList:
                     case DataRequestTypes.BuyPackageMVList:
-                        // Remove(8) keeps only the first eight characters of the enum name.
-                        // contentType is the single character at index 16 of the name, so the name
-                        // must have at least 17 characters, or Substring throws
-                        // ArgumentOutOfRangeException.
-                        dataRequestUri += dataRequestParam.DataRequestType.ToString().Remove(8) +
+                        // Remove(10) keeps only "BuyPackage" of the enum name. contentType is the
+                        // single character at index 10 of the name, S or M.
+                        dataRequestUri += dataRequestParam.DataRequestType.ToString().Remove(10) +
                                           String.Format("&contentType={0}&dataPerPage={1}&currentPage={2}",
-                                                        dataRequestParam.DataRequestType.ToString().Substring(16, 1),
+                                                        dataRequestParam.DataRequestType.ToString().Substring(10, 1),
                                                         20, dataRequestParam.PageNumber);
                         break;
 

@@ -13,8 +13,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core.Converters {
     public class PriceForDownloadPaymentConverter : IMultiValueConverter {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture) {
             string retVal = "0";
-            // The fifth binding must be a PaymentType; an unknown plan leaves "0".
-            PaymentType paymentType = (PaymentType)values[4];
+            // The fifth binding should be a PaymentType; an unset value or an unknown plan leaves "0".
+            PaymentType paymentType = values[4] is PaymentType ? (PaymentType)values[4] : PaymentType.None;
             switch (paymentType) {
                 case PaymentType.Unlimited:
                     retVal = values[0] == DependencyProperty.UnsetValue || values[0] == null ? "0" : (string)values[0];
