@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Kies.Plugin.MusicStore.CP.KTMusic.Core;
 using Kies.Plugin.MusicStore.CP.KTMusic.ViewModels;
@@ -54,6 +55,16 @@ namespace KTMusicStorePlugin.Tests
             var fallback = Navigate<KTMyDownloadVM>(MusicStoreViewTypes.KTMyDownload, null);
             StoreFixture.WaitFor(() => fallback.MyDownload_Music_SongList != null);
             Assert.Equal(KTDataRequestTypes.DownloadSongList, fallback.KTDataRequestTypes);
+        }
+
+        [Fact]
+        public void MyDownloadPlayAndUnlimitedDownloadDoNothingWithAnEmptySelection()
+        {
+            var songs = Navigate<KTMyDownloadVM>(MusicStoreViewTypes.KTMyDownload, new SingleStringModel("Music"));
+            StoreFixture.WaitFor(() => songs.MyDownload_Music_SongList != null);
+            songs.SelectedItems = new List<object>();
+            songs.PlayBackCommand.Execute(null);
+            songs.SaveBoxUnlimitedDownloadCommand.Execute(null);
         }
 
         [Fact]

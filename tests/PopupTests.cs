@@ -89,6 +89,10 @@ namespace KTMusicStorePlugin.Tests
             popup.BuyGoodsCommand.Execute(null);
             Assert.Same(goods[1], param.ResultModel);
             Assert.True(popup.PopupResult);
+
+            var range = new KTGoods { ServicePeriod = "2026-11-15~2026-12-14" };
+            var ranged = new ProductRenewalPopupVM(string.Empty, true, false, true, new PopupParam(KTPopupTypes.ProductRenewal, new KTPeriodExtentionInfo(range, new PackageBase { SeasonGoods = goods })));
+            Assert.Equal("2026.12.15 ~ 2027.01.14", ranged.ExtendingPeriod);
         }
 
         [Fact]

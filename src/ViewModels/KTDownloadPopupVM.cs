@@ -378,7 +378,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 base.RequestData
                     (
                     new DataRequestParam(KTDataRequestTypes.DownloadMusicVideoContentList_Normal, DownloadItem),
-                    ReflectionUtility.GetPropertyName(() => this.IsSongListLoading)
+                    ReflectionUtility.GetPropertyName(() => this.IsVideoListLoading)
                     );
             }
         }
@@ -2438,8 +2438,11 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             }
             catch (Exception ex)
             {
-                
-               
+                KiesLogger.Log(ex.Message);
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    KiesMessageBox.Show("컨텐츠 다운로드 중 오류가 발생했습니다.\n다시 시도해주세요.", "다운로드 오류", MessageBoxButton.OK);
+                }));
             }
 
         }
@@ -2857,13 +2860,13 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         }
 
         /// <summary>
-        /// This removes a UID by plain text replacement and then tidies the separators. Example:
-        /// "11_22_33" minus "22" becomes "11__33", then "11_33". A UID that is a substring of
-        /// another UID would also be cut.
+        /// This removes a whole UID between separators and then tidies them. Example:
+        /// "11_22_33" minus "22" becomes "_11_33_", then "11_33". A UID that only contains the
+        /// removed one, such as "220", stays.
         /// </summary>
         private void NormalizeString(string removeItem)
         {
-            string normalizeStr = DownloadItem.ContentIDList.Replace(removeItem, string.Empty);
+            string normalizeStr = ("_" + DownloadItem.ContentIDList + "_").Replace("_" + removeItem + "_", "_");
             normalizeStr = normalizeStr.Replace("__", "_");
 
             if (normalizeStr.EndsWith("_"))
@@ -3380,7 +3383,10 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             }
             catch (Exception ex)
             {
-                
+                KiesLogger.Log(ex.Message);
+                this.IsDownloading = true;
+                KiesMessageBox.Show("컨텐츠 다운로드 중 오류가 발생했습니다.\n다시 시도해주세요.", "다운로드 오류", MessageBoxButton.OK);
+                PopupResult = false;
             }            
         }
 
@@ -3700,7 +3706,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     }
                     else
                     {
-                        deviceInfo.IsSupportDRM = MusicStoreManager.Instance.Plugin.PluginHost.DeviceCenter.GetDeviceHelper(device).CheckSupportApp(DeviceServiceEnum.KT_MUSIC);
+                        deviceInfo.IsSupportDRM = MusicStoreManager.Instance.Plugin.PluginHost.DeviceCenter.GetDeviceHelper(device) != null && MusicStoreManager.Instance.Plugin.PluginHost.DeviceCenter.GetDeviceHelper(device).CheckSupportApp(DeviceServiceEnum.KT_MUSIC);
                         deviceInfo.IsEnabled = ConfirmEnablement(deviceInfo.IsSupportDRM);
                     }
 
@@ -3802,7 +3808,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     }
                     else
                     {
-                        deviceInfo.IsSupportDRM = MusicStoreManager.Instance.Plugin.PluginHost.DeviceCenter.GetDeviceHelper(device).CheckSupportApp(DeviceServiceEnum.KT_MUSIC);
+                        deviceInfo.IsSupportDRM = MusicStoreManager.Instance.Plugin.PluginHost.DeviceCenter.GetDeviceHelper(device) != null && MusicStoreManager.Instance.Plugin.PluginHost.DeviceCenter.GetDeviceHelper(device).CheckSupportApp(DeviceServiceEnum.KT_MUSIC);
                         deviceInfo.IsEnabled = ConfirmEnablement(deviceInfo.IsSupportDRM);
                     }
 
@@ -4191,6 +4197,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
             _fileNameList.Clear();
             _downloadUrlList.Clear();
+            overWriteCount = 0;
         }
 
         private void SetSupportedScreenRate(bool isAllNormalScreen, bool isAllWideScreen, bool hasNormalScreen, bool hasWideScreen)

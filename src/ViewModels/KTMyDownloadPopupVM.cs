@@ -1261,7 +1261,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     }
                     else
                     {
-                        connectedListItem.IsSupportDRM = MusicStoreManager.Instance.Plugin.PluginHost.DeviceCenter.GetDeviceHelper(tempDevice).CheckSupportApp(DeviceServiceEnum.KIES);
+                        connectedListItem.IsSupportDRM = MusicStoreManager.Instance.Plugin.PluginHost.DeviceCenter.GetDeviceHelper(tempDevice) != null && MusicStoreManager.Instance.Plugin.PluginHost.DeviceCenter.GetDeviceHelper(tempDevice).CheckSupportApp(DeviceServiceEnum.KIES);
                         connectedListItem.IsEnabled = ConfirmEnablement(connectedListItem.IsSupportDRM);
                     }
 
@@ -1380,7 +1380,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     }
                     else
                     {
-                        connectedListItem.IsSupportDRM = MusicStoreManager.Instance.Plugin.PluginHost.DeviceCenter.GetDeviceHelper(tempDevice).CheckSupportApp(DeviceServiceEnum.KIES);
+                        connectedListItem.IsSupportDRM = MusicStoreManager.Instance.Plugin.PluginHost.DeviceCenter.GetDeviceHelper(tempDevice) != null && MusicStoreManager.Instance.Plugin.PluginHost.DeviceCenter.GetDeviceHelper(tempDevice).CheckSupportApp(DeviceServiceEnum.KIES);
                         connectedListItem.IsEnabled = ConfirmEnablement(connectedListItem.IsSupportDRM);
                     }
 
@@ -1540,7 +1540,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     // SaveboxType 0 is the enum's default value and is sent as DRM file type "11"
                     // with _drmType 2. Otherwise NonDrm gives _drmType 0 and DrmPermanent gives 1,
                     // both with file type "1". _drmType is later passed to every
-                    // KTContentsDownloader and decides whether video device registration runs.
+                    // KTContentsDownloader.
                     if (this.DownloadItem.SaveboxType == 0)
                     {
                         container.DrmFileType = "11";
@@ -1678,16 +1678,15 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
         /// <summary>
         /// Drops one content ID from the list sent back to the server, so the next save-box request
-        /// no longer includes it. For example, removing "B" from "A_B_C" gives "A__C", the doubled
-        /// separator collapses to "A_C", and the trim steps below handle an ID that was first or
-        /// last ("B_C" becomes "_C", then "C"). Replace removes every occurrence of the text, not
-        /// just one whole ID.
+        /// no longer includes it. For example, removing "B" from "_A_B_C_" gives "_A_C_", and the
+        /// trim steps below drop the outer separators ("A_C"). Only a whole ID between separators
+        /// is removed, so "B" leaves "AB" in place.
         /// </summary>
         private void NormalizeString(string removeItem)
         {
-            string tempContentIDList = this.DownloadItem.ContentIDList.Replace(removeItem, string.Empty);
-            // Removing an ID from the middle leaves two separators side by side. Collapsing them
-            // keeps the list in the single "_" joined form the request expects.
+            string tempContentIDList = ("_" + this.DownloadItem.ContentIDList + "_").Replace("_" + removeItem + "_", "_");
+            // Doubled separators collapse, keeping the list in the single "_" joined form the
+            // request expects.
             tempContentIDList = tempContentIDList.Replace("__", "_");
             // 앞 뒤에 _는 제거해서 보낸다.
             if (tempContentIDList.EndsWith("_"))
@@ -1952,8 +1951,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 else
                                 {
                                     overWriteCount += 1;
-                                    // overWriteCount is a field and is not reset in this class, so
-                                    // declines are summed across calls.
+                                    // overWriteCount is a field; InitializeDownloadSetting resets it
+                                    // when a whole request is dropped.
                                     if (overWriteCount == _downloadUrlList.Count)
                                     {
                                         if (_isTransferDevice)
@@ -1992,12 +1991,12 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                         MessageBoxResult result;
                         if (_downloadUrlList.Count > 1)
                         {
-                            string message = string.Format(KTCommonResource.StringResource.CP_RES0135, _fileNameList[i], "avi");
+                            string message = string.Format(KTCommonResource.StringResource.CP_RES0135, _fileNameList[i], "mp3");
                             result = KiesMessageBox.Show(message, StringResource.MS_RES0262, System.Windows.MessageBoxButton.YesNo);
                         }
                         else
                         {
-                            string message = string.Format(KTCommonResource.StringResource.CP_RES0135, _fileNameList[i], "avi");
+                            string message = string.Format(KTCommonResource.StringResource.CP_RES0135, _fileNameList[i], "mp3");
                             result = KiesMessageBox.Show(message, StringResource.MS_RES0262, System.Windows.MessageBoxButton.YesNo);
                         }
                         if ((result == System.Windows.MessageBoxResult.OK) || (result == System.Windows.MessageBoxResult.Yes))
@@ -2087,9 +2086,9 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             string firstFilePath = string.Empty;
 
             GetSelectedDeviceList(ref deviceList, ref deviceName, ref deviceUID, ref deviceType);
-            // Device registration for videos runs only when _drmType is 2. Otherwise the downloads
-            // below go out with the full selected device list.
-            if (_isTransferDevice && (_drmType == 2))
+            // Device registration for videos runs when a device is selected. Otherwise the
+            // downloads below go out with the full selected device list.
+            if (_isTransferDevice)
             {
                 // A non-empty VideoSupportedDevice fills the single video slot and sets the count
                 // to 1. A selected device with a different UID then reaches the CP_RES0167 message
@@ -2173,12 +2172,12 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 MessageBoxResult result;
                                 if (_downloadUrlList.Count > 1)
                                 {
-                                    string message = string.Format(KTCommonResource.StringResource.CP_RES0135, _fileNameList[i], "mp3");
+                                    string message = string.Format(KTCommonResource.StringResource.CP_RES0135, _fileNameList[i], "avi");
                                     result = KiesMessageBox.Show(message, StringResource.MS_RES0262, System.Windows.MessageBoxButton.YesNo);
                                 }
                                 else
                                 {
-                                    string message = string.Format(KTCommonResource.StringResource.CP_RES0135, _fileNameList[i], "mp3");
+                                    string message = string.Format(KTCommonResource.StringResource.CP_RES0135, _fileNameList[i], "avi");
                                     result = KiesMessageBox.Show(message, StringResource.MS_RES0262, System.Windows.MessageBoxButton.YesNo);
                                 }
                                 if (result == System.Windows.MessageBoxResult.OK || result == MessageBoxResult.Yes)
@@ -2440,12 +2439,12 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                         MessageBoxResult msgresult;
                         if (_downloadUrlList.Count > 1)
                         {
-                            string message = string.Format(KTCommonResource.StringResource.CP_RES0135, _fileNameList[i], "mp3");
+                            string message = string.Format(KTCommonResource.StringResource.CP_RES0135, _fileNameList[i], "avi");
                             msgresult = KiesMessageBox.Show(message, StringResource.MS_RES0262, MessageBoxButton.YesNo);
                         }
                         else
                         {
-                            string message = string.Format(KTCommonResource.StringResource.CP_RES0135, _fileNameList[i], "mp3");
+                            string message = string.Format(KTCommonResource.StringResource.CP_RES0135, _fileNameList[i], "avi");
                             msgresult = KiesMessageBox.Show(message, StringResource.MS_RES0262, MessageBoxButton.YesNo);
                         }
                         if ((msgresult == MessageBoxResult.OK) || (msgresult == MessageBoxResult.Yes))
@@ -2517,6 +2516,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
             this._fileNameList.Clear();
             this._downloadUrlList.Clear();
+            overWriteCount = 0;
         }
 
         /// <summary>

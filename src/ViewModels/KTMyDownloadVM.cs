@@ -311,8 +311,9 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         {
             base.RefreshView();
             // Refresh re-runs the same initialisation. The list type and page are rebuilt from the
-            // parameter the view was opened with.
-            Initialize(CurrentParam);
+            // parameter the view was opened with; a view opened without one has nothing to reload.
+            if (CurrentParam != null)
+                Initialize(CurrentParam);
         }
 
         private void Initialize(INavigationParam param)
@@ -421,7 +422,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             {
                 base.PlaylistManager.PlaybackItems(null, MyDownload_Music_SongList.Songs, param as Song);
             }
-            else if (param == null && SelectedItems != null)
+            else if (param == null && SelectedItems != null && SelectedItems.Count > 0 && MyDownload_Music_SongList != null)
             {
                 base.PlaylistManager.PlaybackItems(null, MyDownload_Music_SongList.Songs, SelectedItems[0] as Song);
             }
@@ -529,11 +530,11 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             foreach (object o in iList)
             {
                 // An album short-circuits the whole list. The single-item overload handles it and
-                // the loop stops, so later items are not examined.
+                // this check ends, so later items are not examined.
                 if (o is Album)
                 {
                     CheckHoldbackInfo(o as Album);
-                    break;
+                    return;
                 }
                 else if (o is MusicVideo)
                 {
@@ -571,11 +572,11 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
 
 
-            // With no song uids collected, the first item's AlbumUid is used instead. iList[0]
-            // assumes the list holds at least one item.
+            // With no song uids collected, the first item's AlbumUid is used instead. An empty
+            // list collects nothing, so no request is sent.
             if (uids == string.Empty)
             {
-                if (iList[0] != null && iList[0] is Album)
+                if (iList.Count > 0 && iList[0] != null && iList[0] is Album)
                 {
                     var album = iList[0] as Album;
                     uids = album.AlbumUid;
@@ -683,8 +684,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 List<Song> subList = new List<Song>();
 
                                 // The foreach casts every item to Song, and the SongUid of each
-                                // HoldbackInfo element is compared. Unlike the video path, the
-                                // popup below opens even when every song was filtered out.
+                                // HoldbackInfo element is compared. As in the video path, the
+                                // popup below opens only if at least one song survives.
                                 foreach (Song song in iList)
                                 {
                                     bool isHeldBack = false;
@@ -702,10 +703,13 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                     }
                                 }
 
-                                DownloadGoods downloadGoods = new DownloadGoods();
-                                downloadGoods.DownloadList = new SelectedItemsIListModel(subList as IList);
-                                downloadGoods.MyComputerDirectDragDownload = "NoDirectDrag";
-                                MusicStoreManager.Instance.Popup(new PopupParam(MusicStorePopupTypes.KTBuyDownload, downloadGoods, KTPopupOptionTypes.Savebox_Period));
+                                if (subList.Count > 0)
+                                {
+                                    DownloadGoods downloadGoods = new DownloadGoods();
+                                    downloadGoods.DownloadList = new SelectedItemsIListModel(subList as IList);
+                                    downloadGoods.MyComputerDirectDragDownload = "NoDirectDrag";
+                                    MusicStoreManager.Instance.Popup(new PopupParam(MusicStorePopupTypes.KTBuyDownload, downloadGoods, KTPopupOptionTypes.Savebox_Period));
+                                }
                             }
                             // This notice is shown whenever the service listed any withheld item.
                             // The loop above does not decide whether it appears.

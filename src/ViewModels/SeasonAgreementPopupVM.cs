@@ -70,10 +70,10 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     DisplayName = BuyingGoods.GoodsName;
                     // Price is raised by ten percent here, so every later use of Price and
                     // IntPrice (limits, split and the final check) sees the increased amount; for
-                    // example 10000 becomes 11000. The result uses double formatting, so a price
-                    // not a multiple of ten can carry a fraction that Int32.Parse rejects.
+                    // example 10000 becomes 11000. The result is rounded to a whole amount, so a
+                    // price not a multiple of ten still parses; 1005 becomes 1106.
                     double vat = IntPrice + (IntPrice * 0.1);
-                    Price = vat.ToString();
+                    Price = Math.Round(vat, MidpointRounding.AwayFromZero).ToString();
                     return;
                 }
                 MusicStoreManager.Instance.Plugin.PluginHost.KiesLogger.Log("[SeasonAgreementPopupVM] model is not the KTGoods type");
@@ -147,15 +147,15 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         }
         /// <summary>
         /// Always returns true; it only sets _inputInitCash, which holds the entered value clamped
-        /// to the usable cash, or "0" when the text is not an integer. For example, typing 9000
-        /// with 5,000 usable gives "5000".
+        /// to the usable cash, or "0" when the text is not a whole non-negative number. For
+        /// example, typing 9000 with 5,000 usable gives "5000". Empty usable cash counts as zero.
         /// </summary>
         private bool ValidateCash(string inputCash)
         {
             int inputNum = 0;
             try
             {
-                inputNum = Int32.Parse(inputCash);
+                inputNum = Int32.Parse(inputCash, System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite);
 
             }
             catch
@@ -167,6 +167,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             string currentUsableCash = MyUsableCash.Cash;
 
             currentUsableCash = currentUsableCash.Replace(",", "");
+            if (string.IsNullOrEmpty(currentUsableCash))
+                currentUsableCash = "0";
             if (inputNum > Int32.Parse(currentUsableCash))
             {
                 _inputInitCash = currentUsableCash;
@@ -186,7 +188,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             int inputNum = 0;
             try
             {
-                inputNum = Int32.Parse(inputPoint);
+                inputNum = Int32.Parse(inputPoint, System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite);
             }
             catch
             {
@@ -195,6 +197,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             }
             string currentUsablePoint = MyUsableCash.Point;
             currentUsablePoint = currentUsablePoint.Replace(",", "");
+            if (string.IsNullOrEmpty(currentUsablePoint))
+                currentUsablePoint = "0";
             if (inputNum > Int32.Parse(currentUsablePoint))
             {
                 _inputInitPoint = currentUsablePoint;
@@ -342,15 +346,15 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             }
         }
         /// <summary>
-        /// Strips commas before parsing. When parsing fails it shows a message and returns -1, so
-        /// callers compare against -1 as the price.
+        /// Strips commas before parsing. When parsing fails, or no price is set, it shows a message
+        /// and returns -1, so callers compare against -1 as the price.
         /// </summary>
         public int IntPrice
         {
             get
             {
                 string convertPrice = Price;
-                convertPrice = Price.Replace(",", "");
+                convertPrice = (Price ?? string.Empty).Replace(",", "");
                 try
                 {
                     return Int32.Parse(convertPrice);
@@ -425,6 +429,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                         {
                             // if inputed point's value is not valid. and alter point and cash value, but the sum value will not be the price, just maximum point
                             _inputCash = GetDecimalFromString(MaximumCash).ToString();
+                            OnPropertyChanged("InputCash");
                         }
                     }
                 }
@@ -475,6 +480,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                         {
                             // if inputed point's value is not valid. and alter point and cash value, but the sum value will not be the price, just maximum point
                             _inputPoint = GetDecimalFromString(MaximumPoint).ToString();
+                            OnPropertyChanged("InputPoint");
                         }
 
                     }
@@ -602,9 +608,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         }
         public void UpdateUsableCash()
         {
-            // Calls the base version only, so the RemainCoin request added in the override is not
-            // sent from here.
-            base.RequestInitializingData();
+            // The override also requests RemainCoin, whose reply resets payability and the limits.
+            RequestInitializingData();
         }
     }
 }
