@@ -512,7 +512,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
                 if (storeSetting.SNSMusicVideoBaseURL == null)
                     storeSetting.SNSMusicVideoBaseURL = "http://musicstore.example/player/musicVideo.do?mvUid=";
             }
-            catch (Exception e) { }
+            catch (Exception) { }
 
             return storeSetting;
         }
@@ -696,9 +696,9 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
                         // The custom list setting decides the parser. Its ContentsType is compared
                         // lowercased, so "Album" and "album" both match. Types other than album or
                         // video return null.
-                        var videoType = ((dataRequestParam as CustomListDataRequestParam).CustomListSetting as CustomListInfo).ContentsType;
+                        var contentsType = ((dataRequestParam as CustomListDataRequestParam).CustomListSetting as CustomListInfo).ContentsType;
 
-                        switch (videoType.ToLower())
+                        switch (contentsType.ToLower())
                         {
                             case "album":
                                 return ParsingAlbumList(doc);
@@ -1275,134 +1275,134 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
                         break;
 
                     case DataRequestTypes.CartAdd:
-                        // Scids holds the content type code (S song, A album, M music video). Cids
-                        // holds the uids joined by underscores. Both start empty, so a model that
-                        // matches no branch leaves them empty.
-                        string Scids = "";
-                        string Cids = "";
+                        // addContentType holds the content type code (S song, A album, M music
+                        // video). addContentIds holds the uids joined by underscores. Both start
+                        // empty, so a model that matches no branch leaves them empty.
+                        string addContentType = "";
+                        string addContentIds = "";
                         if (dataRequestParam.Model is Song)
                         {
-                            Scids = "S";
-                            Cids = (dataRequestParam.Model as Song).SongUid;
+                            addContentType = "S";
+                            addContentIds = (dataRequestParam.Model as Song).SongUid;
                         }
                         else if (dataRequestParam.Model is SongList)
                         {
-                            Scids = "S";
+                            addContentType = "S";
                             foreach (Song song in ((SongList)dataRequestParam.Model).Songs)
                             {
                                 // Each uid is followed by an underscore, and the trailing one is
                                 // cut afterwards. Songs with uids 11 and 22 give "11_22".
-                                Cids += song.SongUid + "_";
+                                addContentIds += song.SongUid + "_";
                             }
                             // Guards the cut for an empty list. Substring(0, -1) would throw if
                             // there were no songs.
-                            if (Cids.Length > 0)
-                                Cids = Cids.Substring(0, Cids.Length - 1);
+                            if (addContentIds.Length > 0)
+                                addContentIds = addContentIds.Substring(0, addContentIds.Length - 1);
                         }
                         else if (dataRequestParam.Model is Album)
                         {
-                            Scids = "A";
-                            Cids = (dataRequestParam.Model as Album).AlbumUid;
+                            addContentType = "A";
+                            addContentIds = (dataRequestParam.Model as Album).AlbumUid;
                         }
                         else if (dataRequestParam.Model is AlbumList)
                         {
-                            Scids = "A";
+                            addContentType = "A";
                             foreach (Album album in (dataRequestParam.Model as AlbumList).Albums)
                             {
-                                Cids += album.AlbumUid + "_";
+                                addContentIds += album.AlbumUid + "_";
                             }
-                            if (Cids.Length > 0)
-                                Cids = Cids.Substring(0, Cids.Length - 1);
+                            if (addContentIds.Length > 0)
+                                addContentIds = addContentIds.Substring(0, addContentIds.Length - 1);
                         }
                         else if (dataRequestParam.Model is MusicVideo)
                         {
-                            Scids = "M";
-                            Cids = (dataRequestParam.Model as MusicVideo).MusicVideoUid;
+                            addContentType = "M";
+                            addContentIds = (dataRequestParam.Model as MusicVideo).MusicVideoUid;
                         }
                         else if (dataRequestParam.Model is MusicVideoList)
                         {
-                            Scids = "M";
-                            foreach (MusicVideo album in (dataRequestParam.Model as MusicVideoList).MusicVideos)
+                            addContentType = "M";
+                            foreach (MusicVideo musicVideo in (dataRequestParam.Model as MusicVideoList).MusicVideos)
                             {
-                                Cids += album.MusicVideoUid + "_";
+                                addContentIds += musicVideo.MusicVideoUid + "_";
                             }
-                            if (Cids.Length > 0)
-                                Cids = Cids.Substring(0, Cids.Length - 1);
+                            if (addContentIds.Length > 0)
+                                addContentIds = addContentIds.Substring(0, addContentIds.Length - 1);
                         }
                         else if (dataRequestParam.Model is SelectedItemsIListModel)
                         {
-                            // The list may mix kinds, but only one contentType is sent. Scids ends
-                            // up as the code of the last Song, Album or MusicVideo in the list,
-                            // while Cids holds the uids of all of them. Items of other types are
-                            // skipped.
+                            // The list may mix kinds, but only one contentType is sent.
+                            // addContentType ends up as the code of the last Song, Album or
+                            // MusicVideo in the list, while addContentIds holds the uids of all of
+                            // them. Items of other types are skipped.
                             var list = ((SelectedItemsIListModel)dataRequestParam.Model).Items;
 
                             foreach (var item in list) {
                                 if (item is Song)
                                 {
-                                    Scids = "S";
-                                    Cids += (item as Song).SongUid + "_";
+                                    addContentType = "S";
+                                    addContentIds += (item as Song).SongUid + "_";
                                 }
                                 else if (item is Album)
                                 {
-                                    Scids = "A";
-                                    Cids += (item as Album).AlbumUid + "_";
+                                    addContentType = "A";
+                                    addContentIds += (item as Album).AlbumUid + "_";
                                 }
                                 else if (item is MusicVideo)
                                 {
-                                    Scids = "M";
-                                    Cids += (item as MusicVideo).MusicVideoUid + "_";
+                                    addContentType = "M";
+                                    addContentIds += (item as MusicVideo).MusicVideoUid + "_";
                                 }
                             }
 
-                            if (Cids.Length > 0)
-                                Cids = Cids.Substring(0, Cids.Length - 1);
+                            if (addContentIds.Length > 0)
+                                addContentIds = addContentIds.Substring(0, addContentIds.Length - 1);
                         }
 
                         // The CartAdd request type and its parameters are appended only when there
                         // is a type code and at least one non-blank uid. Otherwise the base URI is
                         // returned with no request type at all.
-                        if (Scids.Length > 0 && Cids.Trim().Length > 0)
+                        if (addContentType.Length > 0 && addContentIds.Trim().Length > 0)
                         {
                             dataRequestUri += "CartAdd" +
-                                              String.Format("&contentType={0}&contentList={1}", Scids, Cids);
+                                              String.Format("&contentType={0}&contentList={1}", addContentType, addContentIds);
                         }
                         break;
 
                     case DataRequestTypes.CartDelete:
                         // Works like CartAdd, but albums are not handled here. An Album or
                         // AlbumList model, or album items in a selection, add nothing.
-                        string Scids2 = "";
-                        string Cids2 = "";
+                        string deleteContentType = "";
+                        string deleteContentIds = "";
                         if (dataRequestParam.Model is Song)
                         {
-                            Scids2 = "S";
-                            Cids2 = (dataRequestParam.Model as Song).SongUid;
+                            deleteContentType = "S";
+                            deleteContentIds = (dataRequestParam.Model as Song).SongUid;
                         }
                         else if (dataRequestParam.Model is SongList)
                         {
-                            Scids2 = "S";
+                            deleteContentType = "S";
                             foreach (Song song in ((SongList) dataRequestParam.Model).Songs)
                             {
-                                Cids2 += song.SongUid + "_";
+                                deleteContentIds += song.SongUid + "_";
                             }
-                            if (Cids2.Length > 0)
-                                Cids2 = Cids2.Substring(0, Cids2.Length - 1);
+                            if (deleteContentIds.Length > 0)
+                                deleteContentIds = deleteContentIds.Substring(0, deleteContentIds.Length - 1);
                         }
                         else if (dataRequestParam.Model is MusicVideo)
                         {
-                            Scids2 = "M";
-                            Cids2 = (dataRequestParam.Model as MusicVideo).MusicVideoUid;
+                            deleteContentType = "M";
+                            deleteContentIds = (dataRequestParam.Model as MusicVideo).MusicVideoUid;
                         }
                         else if (dataRequestParam.Model is MusicVideoList)
                         {
-                            Scids2 = "M";
-                            foreach (MusicVideo album in (dataRequestParam.Model as MusicVideoList).MusicVideos)
+                            deleteContentType = "M";
+                            foreach (MusicVideo musicVideo in (dataRequestParam.Model as MusicVideoList).MusicVideos)
                             {
-                                Cids2 += album.MusicVideoUid + "_";
+                                deleteContentIds += musicVideo.MusicVideoUid + "_";
                             }
-                            if (Cids2.Length > 0)
-                                Cids2 = Cids2.Substring(0, Cids2.Length - 1);
+                            if (deleteContentIds.Length > 0)
+                                deleteContentIds = deleteContentIds.Substring(0, deleteContentIds.Length - 1);
                         }
                         else if (dataRequestParam.Model is SelectedItemsIListModel)
                         {
@@ -1412,26 +1412,26 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
                             {
                                 if (item is Song)
                                 {
-                                    Scids2 = "S";
-                                    Cids2 += (item as Song).SongUid + "_";
+                                    deleteContentType = "S";
+                                    deleteContentIds += (item as Song).SongUid + "_";
                                 }
                                 else if (item is MusicVideo)
                                 {
-                                    Scids2 = "M";
-                                    Cids2 += (item as MusicVideo).MusicVideoUid + "_";
+                                    deleteContentType = "M";
+                                    deleteContentIds += (item as MusicVideo).MusicVideoUid + "_";
                                 }
                             }
 
-                            if (Cids2.Length > 0)
-                                Cids2 = Cids2.Substring(0, Cids2.Length - 1);
+                            if (deleteContentIds.Length > 0)
+                                deleteContentIds = deleteContentIds.Substring(0, deleteContentIds.Length - 1);
                         }
 
                         // When nothing was collected, the bare base URI is returned, the same as
                         // for CartAdd.
-                        if (Scids2.Length > 0 && Cids2.Trim().Length > 0)
+                        if (deleteContentType.Length > 0 && deleteContentIds.Trim().Length > 0)
                         {
                             dataRequestUri += "CartDelete" +
-                                              String.Format("&contentType={0}&contentList={1}", Scids2, Cids2);
+                                              String.Format("&contentType={0}&contentList={1}", deleteContentType, deleteContentIds);
                         }
                         break;
 
