@@ -84,7 +84,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core {
             _targetPath = targetPath;
             // Only the last path segment is sanitised; characters the file system rejects become
             // "_" and angle brackets become parentheses. With no backslash, lastLocation is -1 and
-            // the Substring on line 161 throws.
+            // the Substring that takes the folder part below throws.
             int lastLocation = downloadFileName.LastIndexOf(@"\");
             string filename = downloadFileName.Substring(lastLocation + 1, downloadFileName.Length - lastLocation - 1).Replace(":", "_");
             filename = filename.Replace("?", "_");
@@ -211,17 +211,15 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core {
                                         provider.DownloadCancel();
                                     
                                     result4Msg = true;
-                                    int fileSize = (int)readFileStream.Length;
-
                                     // Set Korean encoding
-                                    int utf8Code = 51949;
+                                    int koreanCodePage = 51949;
                                     // Code page 51949 is read as Korean so that the message text
                                     // decodes correctly.
-                                    Encoding utf8 = Encoding.GetEncoding(utf8Code);
-                                    string resultMsg = utf8.GetString(readBytes, 0, readBytes.Length).Replace("<RESULT>4</RESULT>", "");
+                                    Encoding koreanEncoding = Encoding.GetEncoding(koreanCodePage);
+                                    string resultMsg = koreanEncoding.GetString(readBytes, 0, readBytes.Length).Replace("<RESULT>4</RESULT>", "");
 
                                     XDocument _xdoc = XDocument.Parse(resultMsg);
-                                    resultMsg = utf8.GetString(utf8.GetBytes(resultMsg));
+                                    resultMsg = koreanEncoding.GetString(koreanEncoding.GetBytes(resultMsg));
 
                                     KiesLogger.Log(string.Format("[MusicStore] Result 4 Message : {0}", resultMsg));
                                     // Only the root element's text is shown to the user.
@@ -339,7 +337,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core {
         }
 
         private void CopyToSaveFolderThread() {
-            bool retVal = DrmFileIssueLicense(FileFullPath, false, EMediaType.UnknownType);
+            DrmFileIssueLicense(FileFullPath, false, EMediaType.UnknownType);
         }
 
         private bool IsContainDeviceID(IDeviceInfo device, int deviceID) {
@@ -451,7 +449,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core {
             IDRMManager drmManager = MusicStoreManager.Instance.Plugin.PluginHost.DRMManager.GetDRMManager();
             try {
                 EMediaType mediaType = MusicStoreManager.Instance.Plugin.PluginHost.FileFormatManager.RetrieveFileMediaType(filePath);
-                EMediaType typeResult = (EMediaType)(mediaType & EMediaType.CategoryFlagMask);
+                EMediaType typeResult = mediaType & EMediaType.CategoryFlagMask;
 
                 if ((contentsType != EMediaType.UnknownType) && (typeResult != contentsType)) {
                     return false;
@@ -534,8 +532,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core {
             try {
                 this._isBeginDownloading = true;
                 this._webClient.DownloadFileAsync(this._uriData, this.FileFullPath);
-            } catch (WebException ex) {
-                WebExceptionStatus status = ex.Status;
+            } catch (WebException) {
             }
         }
 
