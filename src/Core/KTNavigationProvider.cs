@@ -11,20 +11,20 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core
         {
             // The base view model is always created first and kept for any view type not matched
             // below, so the two IXTADOR screens replace it rather than skip it.
-            StoreLib.Navigation.INavigatableVM v = base.CreateVM( naviParam );
+            StoreLib.Navigation.INavigatableVM viewModel = base.CreateVM( naviParam );
             // The view type is read as the extended enum, so values outside it fall through
             // unchanged.
             switch (((MusicStoreViewExTypes) naviParam.StoreViewType))
             {
                 case MusicStoreViewExTypes.KTMyDownloadView:
-                    v = new KTMyDownloadVM(naviParam);
+                    viewModel = new KTMyDownloadVM(naviParam);
                     break;
                 case MusicStoreViewExTypes.KTMyAccountView:
-            	    v = new KTMyAccountVM( naviParam);
+            	    viewModel = new KTMyAccountVM( naviParam);
             	    break;
             }
 
-            return v;
+            return viewModel;
         }
 
         /// <summary>
