@@ -124,7 +124,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
         private bool _isBillingInfoLoaded;
 
-        private bool _isDownloading = true;
+        private bool _canDownload = true;
 
         private KTSongListDownloadInfo _myDownload_Music_SongList;
 
@@ -1256,16 +1256,16 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             }
         }
 
-        public bool IsDownloading
+        public bool CanDownload
         {
             get
             {
-                return _isDownloading;
+                return _canDownload;
             }
             set
             {
-                _isDownloading = value;
-                OnPropertyChanged("IsDownloading");
+                _canDownload = value;
+                OnPropertyChanged("CanDownload");
             }
         }
 
@@ -2461,9 +2461,9 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         /// </summary>
         private void DownloadContents()
         {
-            // IsDownloading false disables the button while the request runs; every early return
+            // CanDownload false disables the button while the request runs; every early return
             // sets it back to true.
-            IsDownloading = false;
+            CanDownload = false;
 
             int possibleCount = 0;
             int contentCount = 0;
@@ -2477,7 +2477,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             {
                 KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0154, CommonResource.StringResource.MS_RES0262);
                 PopupResult = true;
-                IsDownloading = true;
+                CanDownload = true;
                 return;
             }
 
@@ -2492,7 +2492,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                         if (int.Parse(this.InputCash) + int.Parse(this.InputPoint) != NonDrmFinalPrice)
                         {
                             KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0155, CommonResource.StringResource.MS_RES0262);
-                            IsDownloading = true;
+                            CanDownload = true;
                             return;
                         }
                         else
@@ -2500,7 +2500,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                             if (int.Parse(this.InputCash) + int.Parse(this.InputPoint) > NonDrmFinalPrice)
                             {
                                 KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0155, CommonResource.StringResource.MS_RES0262);
-                                IsDownloading = true;
+                                CanDownload = true;
                                 return;
                             }
                             else
@@ -2542,7 +2542,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                         if (int.Parse(this.InputCash) + int.Parse(this.InputPoint) != DrmFinalPrice)
                         {
                             KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0155, CommonResource.StringResource.MS_RES0262);
-                            IsDownloading = true;
+                            CanDownload = true;
                             return;
                         }
                         else
@@ -2550,7 +2550,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                             if (int.Parse(this.InputCash) + int.Parse(this.InputPoint) > DrmFinalPrice)
                             {
                                 KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0155, CommonResource.StringResource.MS_RES0262);
-                                IsDownloading = true;
+                                CanDownload = true;
                                 return;
                             }
                             else
@@ -2713,7 +2713,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 // TotalContentCount is left as it was.
                 if (TotalContentCount == overHighResolution)
                 {
-                    this.IsDownloading = true;
+                    this.CanDownload = true;
                     return;
                 }
 
@@ -2728,7 +2728,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
                 if (TotalContentCount == adultScrennCount)
                 {
-                    this.IsDownloading = true;
+                    this.CanDownload = true;
                     return;
                 }
 
@@ -2740,7 +2740,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 if (TotalContentCount == contentCount)
                 {
                     KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0137, CommonResource.StringResource.MS_RES0262);
-                    this.IsDownloading = true;
+                    this.CanDownload = true;
                     return;
                 }
                 TotalContentCount -= contentCount;
@@ -2777,7 +2777,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             else
             {
                 KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0159, CommonResource.StringResource.MS_RES0262);
-                IsDownloading = true;
+                CanDownload = true;
             }
         }
 
@@ -3047,13 +3047,13 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 else
                 {
                     KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0162, CommonResource.StringResource.MS_RES0262);
-                    IsDownloading = true;
+                    CanDownload = true;
                 }
             }
             else
             {
                 KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0172, CommonResource.StringResource.MS_RES0262);
-                IsDownloading = true;
+                CanDownload = true;
             }
         }
 
@@ -3115,7 +3115,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             {
                 if (downloadMusicInfo == null)
                 {
-                    this.IsDownloading = true;
+                    this.CanDownload = true;
                     KiesMessageBox.Show("컨텐츠 다운로드 중 오류가 발생했습니다.\n다시 시도해주세요.", "다운로드", MessageBoxButton.OK);
                     PopupResult = false;
                     return;
@@ -3289,7 +3289,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
                                             // 다운로드 정보 초기화.
                                             InitializeDownloadSetting();
-                                            IsDownloading = true;
+                                            CanDownload = true;
                                             return;
                                         }
 
@@ -3346,7 +3346,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                     }
 
                                     InitializeDownloadSetting();
-                                    IsDownloading = true;
+                                    CanDownload = true;
                                     return;
                                 }
 
@@ -3384,7 +3384,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             catch (Exception ex)
             {
                 KiesLogger.Log(ex.Message);
-                this.IsDownloading = true;
+                this.CanDownload = true;
                 KiesMessageBox.Show("컨텐츠 다운로드 중 오류가 발생했습니다.\n다시 시도해주세요.", "다운로드 오류", MessageBoxButton.OK);
                 PopupResult = false;
             }            
@@ -3394,7 +3394,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         {
             if (downloadMusicVideoInfo == null)
             {
-                this.IsDownloading = true;
+                this.CanDownload = true;
                 KiesMessageBox.Show("컨텐츠 다운로드 중 오류가 발생했습니다.\n다시 시도해주세요.", "다운로드 오류", MessageBoxButton.OK);
                 PopupResult = false;
                 return;
@@ -3538,7 +3538,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                         }
 
                                         InitializeDownloadSetting();
-                                        IsDownloading = true;
+                                        CanDownload = true;
                                         return;
                                     }
 
@@ -3593,7 +3593,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 }
 
                                 InitializeDownloadSetting();
-                                IsDownloading = true;
+                                CanDownload = true;
                                 return;
                             }
 
@@ -4008,7 +4008,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 }
                                 // 다운로드 정보 초기화.
                                 InitializeDownloadSetting();
-                                IsDownloading = true;
+                                CanDownload = true;
                                 return;
                             }
                             overwrite = false;
@@ -4110,7 +4110,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 }
 
                                 InitializeDownloadSetting();
-                                IsDownloading = true;
+                                CanDownload = true;
                                 return;
                             }
                             overwrite = false;

@@ -527,16 +527,16 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             }
         }
 
-        bool _isDownloading = true;
-        public bool IsDownloading
+        bool _canDownload = true;
+        public bool CanDownload
         {
-            get { return _isDownloading; }
+            get { return _canDownload; }
 
             set
             {
-                _isDownloading = value;
+                _canDownload = value;
 
-                this.OnPropertyChanged("IsDownloading");
+                this.OnPropertyChanged("CanDownload");
             }
         }
 
@@ -1513,14 +1513,14 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         #region DOWNLOAD CONTENTS
         private void OnDownloadContents(object param)
         {
-            // IsDownloading false disables the button while the request runs. Every failure path
+            // CanDownload false disables the button while the request runs. Every failure path
             // sets it back to true.
-            IsDownloading = false;
+            CanDownload = false;
             // An empty list closes the popup with a true result after the message, not false.
             if (TotalContentCount == 0)
             {
                 KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0154, StringResource.MS_RES0262);
-                IsDownloading = true;
+                CanDownload = true;
                 this.PopupResult = true;
                 return;
             }
@@ -1767,7 +1767,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         {
             if (downloadMusicInfo == null)
             {
-                this.IsDownloading = true;
+                this.CanDownload = true;
                 KiesMessageBox.Show("컨텐츠 다운로드 도중 오류가 발생했습니다.\n다시 시도해주세요.", "다운로드", MessageBoxButton.OK);
 
                 this.PopupResult = false;
@@ -1961,7 +1961,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                         }
 
                                         InitializeDownloadSetting();
-                                        IsDownloading = true;
+                                        CanDownload = true;
                                         return;
                                     }
                                     isDown = false;
@@ -2016,7 +2016,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                     KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0165, StringResource.MS_RES0262);
                                 }
                                 InitializeDownloadSetting();
-                                IsDownloading = true;
+                                CanDownload = true;
                                 return;
                             }
                             isDown = false;
@@ -2056,7 +2056,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         {
             if (downloadMusicVideoInfo == null)
             {
-                this.IsDownloading = true;
+                this.CanDownload = true;
                 KiesMessageBox.Show("컨텐츠 다운로드 중 오류가 발생했습니다.\n다시 시도해주세요.", "다운로드 오류", MessageBoxButton.OK);
                 this.PopupResult = false;
                 return;
@@ -2197,7 +2197,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                             KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0165, StringResource.MS_RES0262);
                                         }
                                         InitializeDownloadSetting();
-                                        IsDownloading = true;
+                                        CanDownload = true;
                                         return;
                                     }
                                     isDown = false;
@@ -2248,7 +2248,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                     KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0165, StringResource.MS_RES0262);
                                 }
                                 InitializeDownloadSetting();
-                                IsDownloading = true;
+                                CanDownload = true;
                                 return;
                             }
                             isDown = false;
@@ -2358,7 +2358,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                     KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0165, StringResource.MS_RES0262);
                                 }
                                 InitializeDownloadSetting();
-                                IsDownloading = true;
+                                CanDownload = true;
                                 return;
                             }
                             isDown = false;
@@ -2462,7 +2462,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                     KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0165, StringResource.MS_RES0262);
                                 }
                                 InitializeDownloadSetting();
-                                IsDownloading = true;
+                                CanDownload = true;
                                 return;
                             }
                             isDown = false;
