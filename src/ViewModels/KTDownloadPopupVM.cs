@@ -134,9 +134,9 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
         private DownloadItem _downloadItem;
 
-        List<KTSongDownloadInfo> TetmpKTSongDownloadInfos = new List<KTSongDownloadInfo>();
+        List<KTSongDownloadInfo> _heldBackSongInfos = new List<KTSongDownloadInfo>();
 
-        List<KTMusicVideoDownloadInfo> TetmpKTMVDownloadInfos = new List<KTMusicVideoDownloadInfo>();
+        List<KTMusicVideoDownloadInfo> _heldBackVideoInfos = new List<KTMusicVideoDownloadInfo>();
 
         private bool _isMultiMedia;
 
@@ -852,10 +852,10 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     {
                         if ((int.Parse(_inputInitPoint) + GetDecimalFromString(this.MaximumCash)) >= this.TotalPrice)
                         {
-                            int tPoint = TotalPrice - int.Parse(_inputInitPoint);
-                            if (tPoint > 0)
+                            int remainingCash = TotalPrice - int.Parse(_inputInitPoint);
+                            if (remainingCash > 0)
                             {
-                                this.InputCash = tPoint.ToString();
+                                this.InputCash = remainingCash.ToString();
                             }
                         }
                         else
@@ -911,10 +911,10 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     {
                         if ((int.Parse(_inputInitCash) + GetDecimalFromString(this.MaximumPoint)) >= this.TotalPrice)
                         {
-                            int tPoint = TotalPrice - int.Parse(_inputInitCash);
-                            if (tPoint > 0)
+                            int remainingPoint = TotalPrice - int.Parse(_inputInitCash);
+                            if (remainingPoint > 0)
                             {
-                                this.InputPoint = tPoint.ToString();
+                                this.InputPoint = remainingPoint.ToString();
                             }
                         }
                         else
@@ -1702,7 +1702,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                         GetMusicContentsToDevice(registerResult, seq);
                     }
 
-                    ((ContentsStoreManager)MusicStoreManager.Instance).CPInfo.GetSignInProvider().UpdateDeviceInfoForKiesHost();
+                    MusicStoreManager.Instance.CPInfo.GetSignInProvider().UpdateDeviceInfoForKiesHost();
                     break;
 
                 case KTDataRequestTypes.MemberBillingInfo:
@@ -1715,7 +1715,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                         return;
                     }
 
-                    ((ContentsStoreManager)MusicStoreManager.Instance).CPInfo.GetSignInProvider().UpdateBillingInfo(args.Model);
+                    MusicStoreManager.Instance.CPInfo.GetSignInProvider().UpdateBillingInfo(args.Model);
                     _isBillingInfoLoaded = true;
 
                     if (_isBillingInfoLoaded && _isContentsLoaded)
@@ -1873,9 +1873,9 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
         private void SetRegPackageInfo()
         {
-            if (((ContentsStoreManager)MusicStoreManager.Instance).CPInfo.GetSignInProvider().GetUserInfo() is KTUser)
+            if (MusicStoreManager.Instance.CPInfo.GetSignInProvider().GetUserInfo() is KTUser)
             {
-                SignInUserInfoData = ((ContentsStoreManager)MusicStoreManager.Instance).CPInfo.GetSignInProvider().GetUserInfo() as KTUser;
+                SignInUserInfoData = MusicStoreManager.Instance.CPInfo.GetSignInProvider().GetUserInfo() as KTUser;
             }
 
             if (!IsMultiMedia)
@@ -1958,29 +1958,29 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
                 if (MyDownload_Music_SongList != null)
                 {
-                    foreach (KTSongDownloadInfo songIFo in MyDownload_Music_SongList.KTSongDownloadInfos)
+                    foreach (KTSongDownloadInfo songInfo in MyDownload_Music_SongList.KTSongDownloadInfos)
                     {
-                        if (songIFo.PeriodPossible.Equals("true"))
+                        if (songInfo.PeriodPossible.Equals("true"))
                         {
                             periodCount++;
                         }
 
-                        if (songIFo.OwnPackagePossible.Equals("true"))
+                        if (songInfo.OwnPackagePossible.Equals("true"))
                         {
                             ownpackCount++;
                         }
 
-                        if (songIFo.OwnPackagePossible.Equals("over"))
+                        if (songInfo.OwnPackagePossible.Equals("over"))
                         {
                             nondrmOverCount++;
                         }
 
-                        if (songIFo.NonDrmPermanentBuy.Equals("true"))
+                        if (songInfo.NonDrmPermanentBuy.Equals("true"))
                         {
                             nondrmPermanentBuyCount++;
                         }
 
-                        if (songIFo.NonDrmPossible.Equals("true"))
+                        if (songInfo.NonDrmPossible.Equals("true"))
                         {
                             nondrmPossibleCount++;
                         }
@@ -2197,8 +2197,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             // needs points plus cash to equal TotalPrice exactly, and each amount must be a
             // multiple of 10. Example: 1100 split as 600 + 500 passes, while 1095 + 5 fails.
             bool isMatchedCash = TotalPrice == (int.Parse(InputPoint) + int.Parse(InputCash));
-            bool isCorrectPoint = int.Parse(InputPoint) % 10 == 0 ? true : false;
-            bool isCorrentCash = int.Parse(InputCash) % 10 == 0 ? true : false;
+            bool isCorrectPoint = int.Parse(InputPoint) % 10 == 0;
+            bool isCorrentCash = int.Parse(InputCash) % 10 == 0;
             
 
             if (IsUnlimitedPayment || IsOwnpackPayment)
@@ -2239,7 +2239,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         {
             bool isFirstItem = true;
             string songidlist = String.Empty;
-            string addSongUid = String.Empty; 
+            string videoUidList = String.Empty; 
             
 
             if (MyDownload_Music_SongList != null)
@@ -2267,14 +2267,14 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
                 if (songidlist.Length >0)
                 {
-                    var HoldbackInfo = String.Format("{0}/mapping.action?key=HoldbackInfo&uidList={1}&contentType=song",
+                    var holdbackInfoUrl = String.Format("{0}/mapping.action?key=HoldbackInfo&uidList={1}&contentType=song",
                     CommonResource.KTDomainName,
                     songidlist
                     );
 
                     // The completion handler is attached after the request starts. It detaches
                     // itself when it runs.
-                    ST_ServiceCookieHelper.HttpWebRequestAsync(HoldbackInfo);
+                    ST_ServiceCookieHelper.HttpWebRequestAsync(holdbackInfoUrl);
                     ST_ServiceCookieHelper.HttpRequestCompleted += HoldbackInfoRequestCompleted;
                 }
                                 
@@ -2287,11 +2287,11 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     {
                         if (isFirstItem)
                         {
-                            addSongUid += kTMusicVideoDownloadInfo.MusicVideoUid;
+                            videoUidList += kTMusicVideoDownloadInfo.MusicVideoUid;
                         }
                         else
                         {
-                            addSongUid +="_" + kTMusicVideoDownloadInfo.MusicVideoUid;
+                            videoUidList +="_" + kTMusicVideoDownloadInfo.MusicVideoUid;
                         }
 
                         if (isFirstItem)
@@ -2301,14 +2301,14 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     }
                 }
 
-                if (addSongUid.Length > 0)
+                if (videoUidList.Length > 0)
                 {
-                    var HoldbackInfo = String.Format("{0}/mapping.action?key=HoldbackInfo&uidList={1}&contentType=mv",
+                    var holdbackInfoUrl = String.Format("{0}/mapping.action?key=HoldbackInfo&uidList={1}&contentType=mv",
                     CommonResource.KTDomainName,
-                    addSongUid
+                    videoUidList
                     );
 
-                    ST_ServiceCookieHelper.HttpWebRequestAsync(HoldbackInfo);
+                    ST_ServiceCookieHelper.HttpWebRequestAsync(holdbackInfoUrl);
                     ST_ServiceCookieHelper.HttpRequestCompleted += HoldbackInfoRequestCompleted;
                 }
             }
@@ -2326,16 +2326,16 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
                
 
-                List<XElement> songElements = new List<XElement>();
+                List<XElement> holdbackElements = new List<XElement>();
 
                 XElement resultParent = XdocResult.Root.Element("HoldbackInfoList");
                 if (XdocResult.Root.Element("HoldbackInfoList")!=null)
                 {
                     foreach (var item in resultParent.Elements("HoldbackInfo"))
                     {
-                        songElements.Add(item);
+                        holdbackElements.Add(item);
                     }
-                    if (songElements.Count > 0)
+                    if (holdbackElements.Count > 0)
                     {
                         if(!IsMultiMedia) 
                         {
@@ -2345,34 +2345,34 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                             {
                                 foreach (var kTSongDownloadInfo in MyDownload_Music_SongList.KTSongDownloadInfos)
                                 {
-                                    foreach (var item in songElements)
+                                    foreach (var item in holdbackElements)
                                     {
-                                        var addSongUid = item.Element("SongUid").Value.ToString();
+                                        var heldBackSongUid = item.Element("SongUid").Value;
 
-                                        if (kTSongDownloadInfo.SongUid == addSongUid)
+                                        if (kTSongDownloadInfo.SongUid == heldBackSongUid)
                                         {
-                                            TetmpKTSongDownloadInfos.Add(kTSongDownloadInfo);
+                                            _heldBackSongInfos.Add(kTSongDownloadInfo);
                                         }
                                     }
                                 }
 
-                                var done = MyDownload_Music_SongList.KTSongDownloadInfos.ToList();
+                                var remainingSongInfos = MyDownload_Music_SongList.KTSongDownloadInfos.ToList();
                                 // Held-back UIDs are removed from a copied list, which then
                                 // replaces the original. Removing by index in the forward loop can
                                 // skip the element right after a removed one.
-                                if (TetmpKTSongDownloadInfos != null && TetmpKTSongDownloadInfos.Count > 0)
+                                if (_heldBackSongInfos != null && _heldBackSongInfos.Count > 0)
                                 {
-                                    foreach (var item in TetmpKTSongDownloadInfos)
+                                    foreach (var item in _heldBackSongInfos)
                                     {
-                                        for (int i = 0; i < done.Count; i++)
+                                        for (int i = 0; i < remainingSongInfos.Count; i++)
                                         {
-                                            if (done[i].SongUid == item.SongUid)
+                                            if (remainingSongInfos[i].SongUid == item.SongUid)
                                             {
-                                                done.Remove(done[i]);
+                                                remainingSongInfos.Remove(remainingSongInfos[i]);
                                             }
                                         }
                                     }
-                                    MyDownload_Music_SongList.KTSongDownloadInfos = done;
+                                    MyDownload_Music_SongList.KTSongDownloadInfos = remainingSongInfos;
                                 }
                                 DownloadContents();
                                 KiesMessageBox.Show("권리사의 요청에 의해 일정기간 동안 음악감상 서비스가 제한된 일부 곡은 재생목록에서 제외됩니다.", "안내");
@@ -2385,32 +2385,32 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                             {
                                 foreach (var kTMusicVideoDownloadInfo in MyDownload_MusicVideoList.KTMusicVideoDownloadInfos)
                                 {
-                                    foreach (var item in songElements)
+                                    foreach (var item in holdbackElements)
                                     {
-                                        var addSongUid = item.Element("MvUid").Value.ToString();
+                                        var heldBackVideoUid = item.Element("MvUid").Value;
 
-                                        if (kTMusicVideoDownloadInfo.MusicVideoUid == addSongUid)
+                                        if (kTMusicVideoDownloadInfo.MusicVideoUid == heldBackVideoUid)
                                         {
                                             if(kTMusicVideoDownloadInfo != null)
-                                            TetmpKTMVDownloadInfos.Add(kTMusicVideoDownloadInfo);
+                                            _heldBackVideoInfos.Add(kTMusicVideoDownloadInfo);
                                         }
                                     }
                                 }
 
-                                var done = MyDownload_MusicVideoList.KTMusicVideoDownloadInfos.ToList();
-                                if (TetmpKTMVDownloadInfos != null && TetmpKTMVDownloadInfos.Count > 0)
+                                var remainingVideoInfos = MyDownload_MusicVideoList.KTMusicVideoDownloadInfos.ToList();
+                                if (_heldBackVideoInfos != null && _heldBackVideoInfos.Count > 0)
                                 {
-                                    foreach (var item in TetmpKTMVDownloadInfos)
+                                    foreach (var item in _heldBackVideoInfos)
                                     {
-                                        for (int i = 0; i < done.Count; i++)
+                                        for (int i = 0; i < remainingVideoInfos.Count; i++)
                                         {
-                                            if (done[i].MusicVideoUid == item.MusicVideoUid)
+                                            if (remainingVideoInfos[i].MusicVideoUid == item.MusicVideoUid)
                                             {
-                                                done.Remove(done[i]);
+                                                remainingVideoInfos.Remove(remainingVideoInfos[i]);
                                             }
                                         }
                                     }
-                                    MyDownload_MusicVideoList.KTMusicVideoDownloadInfos = done;
+                                    MyDownload_MusicVideoList.KTMusicVideoDownloadInfos = remainingVideoInfos;
                                 }
                                 DownloadContents();
                                 KiesMessageBox.Show("권리사의 요청에 의해 일정기간 동안 음악감상 서비스가 제한된 일부 곡은 재생목록에서 제외됩니다.", "안내");
@@ -2466,10 +2466,10 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             CanDownload = false;
 
             int possibleCount = 0;
-            int contentCount = 0;
+            int unavailableCount = 0;
             int nondrmOverCount = 0;
             int adultScrennCount = 0;
-            int overHighResolution = 0;
+            int unsupportedRatioCount = 0;
 
             contentsContainer = new ContentsContainer();
 
@@ -2531,7 +2531,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                     }
                                     else if (kTsongDownloadInfo.NonDrmPossible.Equals("false"))
                                     {
-                                        contentCount++;
+                                        unavailableCount++;
                                     }
                                 }
                             }
@@ -2605,7 +2605,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                         }   
                         else if (kTsongDownloadInfo.NonDrmPossible.Equals("false"))
                         {
-                            contentCount++;
+                            unavailableCount++;
                         }
                     }
                 }
@@ -2635,7 +2635,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                         }
                         else if (kTsongDownloadInfo.NonDrmPossible.Equals("false"))
                         {
-                            contentCount++;
+                            unavailableCount++;
                         }
                         else if (kTsongDownloadInfo.NonDrmPossible.Equals("over"))
                         {
@@ -2665,7 +2665,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                     }
                                     else
                                     {
-                                        overHighResolution++; // 16:9 인데 지원되지 않는 컨텐츠
+                                        unsupportedRatioCount++; // 16:9 인데 지원되지 않는 컨텐츠
                                     }
                                 }
                                 else
@@ -2690,7 +2690,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 }
                                 else
                                 {
-                                    overHighResolution++; // 16:9 인데 지원되지 않는 컨텐츠
+                                    unsupportedRatioCount++; // 16:9 인데 지원되지 않는 컨텐츠
                                 }
                             }
                             else
@@ -2702,16 +2702,16 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     }
                     else if (kTmvInfo.DownloadPossible.Equals("false"))
                     {
-                        contentCount++;
+                        unavailableCount++;
                     }
                 }            
             }
 
-            if (overHighResolution > 0)
+            if (unsupportedRatioCount > 0)
             {
                 // If every item fails a check, this stops before any payment, and
                 // TotalContentCount is left as it was.
-                if (TotalContentCount == overHighResolution)
+                if (TotalContentCount == unsupportedRatioCount)
                 {
                     this.CanDownload = true;
                     return;
@@ -2719,7 +2719,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
                 // The total is reduced by the excluded items so that later whole-list checks
                 // compare against what remains.
-                this.TotalContentCount -= overHighResolution;
+                this.TotalContentCount -= unsupportedRatioCount;
             }
 
             if (adultScrennCount > 0)
@@ -2735,15 +2735,15 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 TotalContentCount -= adultScrennCount;
             }
 
-            if (contentCount > 0)
+            if (unavailableCount > 0)
             {
-                if (TotalContentCount == contentCount)
+                if (TotalContentCount == unavailableCount)
                 {
                     KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0137, CommonResource.StringResource.MS_RES0262);
                     this.CanDownload = true;
                     return;
                 }
-                TotalContentCount -= contentCount;
+                TotalContentCount -= unavailableCount;
             }                      
 
             if (possibleCount > 0)
@@ -2803,9 +2803,9 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 KTSongDownloadInfo selSongDownloadInfo = param as KTSongDownloadInfo;
                 if (TotalContentCount <= 1)
                 {
-                    KTSongListDownloadInfo a = new KTSongListDownloadInfo();
-                    a.KTSongDownloadInfos = new List<KTSongDownloadInfo>();
-                    MyDownload_Music_SongList = a;
+                    KTSongListDownloadInfo emptySongList = new KTSongListDownloadInfo();
+                    emptySongList.KTSongDownloadInfos = new List<KTSongDownloadInfo>();
+                    MyDownload_Music_SongList = emptySongList;
                     ContentsPrice = 0;
                     TaxPrice = 0;
                     TotalPrice = 0;                    
@@ -2829,9 +2829,9 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 KTMusicVideoDownloadInfo selMultiMediaDownloadInfo = param as KTMusicVideoDownloadInfo;                
                 if (TotalContentCount <= 1)
                 {
-                    KTMusicVideoListDownloadInfo a = new KTMusicVideoListDownloadInfo();
-                    a.KTMusicVideoDownloadInfos = new List<KTMusicVideoDownloadInfo>();
-                    MyDownload_MusicVideoList = a;
+                    KTMusicVideoListDownloadInfo emptyVideoList = new KTMusicVideoListDownloadInfo();
+                    emptyVideoList.KTMusicVideoDownloadInfos = new List<KTMusicVideoDownloadInfo>();
+                    MyDownload_MusicVideoList = emptyVideoList;
                     ContentsPrice = 0;
                     TaxPrice = 0;
                     TotalPrice = 0;
@@ -3027,13 +3027,13 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             return "mix";
         }
 
-        private void BuyContents(KTBillingInfo paySongResult)
+        private void BuyContents(KTBillingInfo paymentResult)
         {
-            if (paySongResult != null)
+            if (paymentResult != null)
             {
                 // Only an exact "Success" message starts the download; any other reply shows a
                 // payment failure and re-enables the button.
-                if (paySongResult.ResultMessage.Equals("Success"))
+                if (paymentResult.ResultMessage.Equals("Success"))
                 {
                     if (!IsMultiMedia)
                     {
@@ -3071,7 +3071,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         /// Only checked devices are collected, each with its internal or external memory sub ID.
         /// The four output lists stay in step by index.
         /// </summary>
-        private void GetSelectedDeviceList(ref List<DownloadSelectItems> deviceID, ref List<string> deviceName, ref List<string> deviceUID, ref List<string> deviceType)
+        private void GetSelectedDeviceList(ref List<DownloadSelectItems> selectedDevices, ref List<string> deviceName, ref List<string> deviceUID, ref List<string> deviceType)
         {           
             _isTransferDevice = false;
 
@@ -3095,7 +3095,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                         }
 
                         _isTransferDevice = true;                        
-                        deviceID.Add(downItem);
+                        selectedDevices.Add(downItem);
                         deviceName.Add(DeviceItem.DeviceName);
                         deviceUID.Add(DeviceItem.DeviceUID);
                         deviceType.Add(DeviceItem.DeviceType);
@@ -3146,7 +3146,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 {
                     string musicDevice1 = string.Empty;
                     string musicDevice2 = string.Empty;
-                    int devicenum = 0;
+                    int registeredDeviceCount = 0;
 
                     // The device slots hold "DSN_" plus a UID, and the bare "DSN_" means the slot
                     // is empty. The prefix is removed to compare against the connected devices'
@@ -3154,25 +3154,25 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     if (SignInUserInfoData.DeviceList[FIRST] != "DSN_")
                     {
                         musicDevice1 = SignInUserInfoData.DeviceList[FIRST].Substring(4, SignInUserInfoData.DeviceList[FIRST].Length - 4);
-                        devicenum++;
+                        registeredDeviceCount++;
                     }
 
                     if (SignInUserInfoData.DeviceList[LAST] != "DSN_")
                     {
                         musicDevice2 = SignInUserInfoData.DeviceList[LAST].Substring(4, SignInUserInfoData.DeviceList[LAST].Length - 4);
-                        devicenum++;
+                        registeredDeviceCount++;
                     }
 
                     // 선택된 디바이스가 현재 단말(가짜단말 사용하면 달라짐!)에 등록되어있는지 확인
                     for (int i = 0; i < deviceUID.Count; i++)
                     {
-                        // CompareTo returns 0 when the strings are equal, and FIRST is 0. A device
+                        // CompareTo returns 0 when the strings are equal. A device
                         // whose UID matches neither registered slot needs registering.
-                        if (deviceUID[i].ToLower().CompareTo(musicDevice1.ToLower()) != FIRST && deviceUID[i].ToLower().CompareTo(musicDevice2.ToLower()) != FIRST)
+                        if (deviceUID[i].ToLower().CompareTo(musicDevice1.ToLower()) != 0 && deviceUID[i].ToLower().CompareTo(musicDevice2.ToLower()) != 0)
                         {
                             // Two registered slots means no room is left, so the user is offered
                             // the device management view instead.
-                            if (devicenum != 2)
+                            if (registeredDeviceCount != 2)
                             {
                                 string text = String.Format(KTCommonResource.StringResource.CP_RES0163, deviceName[i]);
                                 MessageBoxResult result = KiesMessageBox.Show(text, CommonResource.StringResource.MS_RES0262, MessageBoxButton.YesNo);
@@ -3201,7 +3201,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                     info.ExternalDeviceID = deviceList[i].ExternalDeviceID;
 
                                     deviceRegInfoList.Add(info);
-                                    devicenum++;
+                                    registeredDeviceCount++;
                                 }
                             }
                             else
@@ -3227,19 +3227,19 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     {
                         if (deviceRegInfoList.Count != 0)
                         {
-                            foreach (DeviceRegistryInfo registerDeviceList in deviceRegInfoList)
+                            foreach (DeviceRegistryInfo deviceToRegister in deviceRegInfoList)
                             {
                                 KTMyDevice sendDeviceRegParam = new KTMyDevice();
-                                sendDeviceRegParam.SerialNo = HttpUtility.UrlEncode(registerDeviceList.DeviceUID);
-                                sendDeviceRegParam.ServiceCode = registerDeviceList.ServiceTypeValue;
-                                sendDeviceRegParam.DeviceType = registerDeviceList.DeviceTypeValue;
-                                sendDeviceRegParam.DeviceModelName = registerDeviceList.DeviceName;
+                                sendDeviceRegParam.SerialNo = HttpUtility.UrlEncode(deviceToRegister.DeviceUID);
+                                sendDeviceRegParam.ServiceCode = deviceToRegister.ServiceTypeValue;
+                                sendDeviceRegParam.DeviceType = deviceToRegister.DeviceTypeValue;
+                                sendDeviceRegParam.DeviceModelName = deviceToRegister.DeviceName;
                                 // Sequence numbers key DicRegistDevice, and the reply carries the
                                 // seq back to find the device that was registered.
                                 sendDeviceRegParam.DeviceSeq = _registDeviceNumber.ToString();
                                 _registDeviceNumber++;
                                 
-                                DicRegistDevice.Add(sendDeviceRegParam.DeviceSeq, registerDeviceList);
+                                DicRegistDevice.Add(sendDeviceRegParam.DeviceSeq, deviceToRegister);
                                 base.RequestData(
                                     new Kies.Plugin.StoreLib.WebData.DataRequestParam(KTDataRequestTypes.MachineRegister, sendDeviceRegParam)
                                     );
@@ -3299,7 +3299,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
                                 if (overwrite)
                                 {
-                                    ((ContentsStoreManager)MusicStoreManager.Instance).CPInfo.GetDownloadProvider().AddDownloadItem(new KTContentsDownloader(_downloadUrlList[i],
+                                    MusicStoreManager.Instance.CPInfo.GetDownloadProvider().AddDownloadItem(new KTContentsDownloader(_downloadUrlList[i],
                                         downloadPath, tempDeviceList, _isTransferDevice, _drmType, true, DownloadItem.TargetPath)); // 컨텐츠 다운로드 시작.
                                 }
                             }
@@ -3356,7 +3356,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
                         if (overwrite)
                         {
-                            ((ContentsStoreManager)MusicStoreManager.Instance).CPInfo.GetDownloadProvider().AddDownloadItem(new KTContentsDownloader(_downloadUrlList[i],
+                            MusicStoreManager.Instance.CPInfo.GetDownloadProvider().AddDownloadItem(new KTContentsDownloader(_downloadUrlList[i],
                                 downloadPath, deviceList, _isTransferDevice, _drmType, true, DownloadItem.TargetPath)); // 컨텐츠 다운로드 시작.
                         }
                         overwrite = true;
@@ -3433,7 +3433,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 // 선택된 디바이스가 현재 단말(가짜단말 사용하면 달라짐!)에 등록되어있는지 확인
                 for (int i = 0; i < deviceUID.Count; i++)
                 {
-                    if (deviceUID[i].CompareTo(musicVideoDevice) != FIRST)
+                    if (deviceUID[i].CompareTo(musicVideoDevice) != 0)
                     {
                         if(!isSupportDRMDevice)
                         {
@@ -3482,17 +3482,17 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 {
                     if (deviceRegInfoList.Count != 0)
                     {
-                        foreach (DeviceRegistryInfo registerDeviceList in deviceRegInfoList)
+                        foreach (DeviceRegistryInfo deviceToRegister in deviceRegInfoList)
                         {
                             KTMyDevice sendDeviceRegParam = new KTMyDevice();
-                            sendDeviceRegParam.SerialNo = HttpUtility.UrlEncode(registerDeviceList.DeviceUID);
-                            sendDeviceRegParam.ServiceCode = registerDeviceList.ServiceTypeValue;
-                            sendDeviceRegParam.DeviceType = registerDeviceList.DeviceTypeValue;
-                            sendDeviceRegParam.DeviceModelName = registerDeviceList.DeviceName;
+                            sendDeviceRegParam.SerialNo = HttpUtility.UrlEncode(deviceToRegister.DeviceUID);
+                            sendDeviceRegParam.ServiceCode = deviceToRegister.ServiceTypeValue;
+                            sendDeviceRegParam.DeviceType = deviceToRegister.DeviceTypeValue;
+                            sendDeviceRegParam.DeviceModelName = deviceToRegister.DeviceName;
                             sendDeviceRegParam.DeviceSeq = _registDeviceNumber.ToString();
                             _registDeviceNumber++;
 
-                            DicRegistDevice.Add(sendDeviceRegParam.DeviceSeq, registerDeviceList);
+                            DicRegistDevice.Add(sendDeviceRegParam.DeviceSeq, deviceToRegister);
                             base.RequestData(
                                 new Kies.Plugin.StoreLib.WebData.DataRequestParam(KTDataRequestTypes.MachineRegister, sendDeviceRegParam)
                                 );
@@ -3547,7 +3547,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                             }
                             if (overwrite)
                             {
-                                ((ContentsStoreManager)MusicStoreManager.Instance).CPInfo.GetDownloadProvider().AddDownloadItem(new KTContentsDownloader(_downloadUrlList[i],
+                                MusicStoreManager.Instance.CPInfo.GetDownloadProvider().AddDownloadItem(new KTContentsDownloader(_downloadUrlList[i],
                                     downloadPath, tempDeviceList, _isTransferDevice, _drmType, true, DownloadItem.TargetPath)); // 컨텐츠 다운로드 시작.
                             }
                         }
@@ -3602,7 +3602,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     }
                     if (overwrite)
                     {
-                        ((ContentsStoreManager)MusicStoreManager.Instance).CPInfo.GetDownloadProvider().AddDownloadItem(new KTContentsDownloader(_downloadUrlList[i],
+                        MusicStoreManager.Instance.CPInfo.GetDownloadProvider().AddDownloadItem(new KTContentsDownloader(_downloadUrlList[i],
                             downloadPath, deviceList, _isTransferDevice, _drmType, true, DownloadItem.TargetPath)); // 컨텐츠 다운로드 시작.
                     }
                 }
@@ -3847,10 +3847,10 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 IDeviceProfile profile = deviceConnectionInfo.Parent.GetDeviceProfile("Contents");
                                 if (profile != null)
                                 {
-                                    string H = profile.GetPropertyValue(String.Format(profile.ConvProfilePath((int)eContentsProfile.Video_size_H), "SVI"));
-                                    string W = profile.GetPropertyValue(String.Format(profile.ConvProfilePath((int)eContentsProfile.Video_size_W), "SVI"));
+                                    string height = profile.GetPropertyValue(String.Format(profile.ConvProfilePath((int)eContentsProfile.Video_size_H), "SVI"));
+                                    string width = profile.GetPropertyValue(String.Format(profile.ConvProfilePath((int)eContentsProfile.Video_size_W), "SVI"));
 
-                                    string screenSize = W + "x" + H;
+                                    string screenSize = width + "x" + height;
 
                                     if (deviceInfo.DeviceID == _deviceId || _deviceId == DEVICE_INIT_VALUE)
                                     {
@@ -3947,11 +3947,11 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     tempDeviceList.Add(item);
 
                     // 현재 단말의 DeviceML를 선택된 디바이스에 등록하였기 때문에 선택된 디바이스로 교체하여 다운로드하기 위해..
-                    if (SignInUserInfoData.DeviceList[FIRST].CompareTo("DSN_") == FIRST)
+                    if (SignInUserInfoData.DeviceList[FIRST].CompareTo("DSN_") == 0)
                     {
                         SignInUserInfoData.DeviceList[FIRST] = "DSN_" + info.DeviceUID;
                     }
-                    else if (SignInUserInfoData.DeviceList[LAST].CompareTo("DSN_") == FIRST)
+                    else if (SignInUserInfoData.DeviceList[LAST].CompareTo("DSN_") == 0)
                     {
                         SignInUserInfoData.DeviceList[LAST] = "DSN_" + info.DeviceUID;
                     }
@@ -4016,7 +4016,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     }
                     if (overwrite)
                     {
-                        ((ContentsStoreManager)MusicStoreManager.Instance).CPInfo.GetDownloadProvider().AddDownloadItem(new KTContentsDownloader(_downloadUrlList[i],
+                        MusicStoreManager.Instance.CPInfo.GetDownloadProvider().AddDownloadItem(new KTContentsDownloader(_downloadUrlList[i],
                             downloadPath, tempDeviceList, _isTransferDevice, _drmType, true, DownloadItem.TargetPath)); // 컨텐츠 다운로드 시작.
                     }
                 }
@@ -4056,7 +4056,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     tempDeviceList.Add(item);
 
                     // 현재 단말의 DeviceML를 선택된 디바이스에 등록하였기 때문에 선택된 디바이스로 교체하여 다운로드하기 위해..
-                    if (SignInUserInfoData.VideoSupportedDevice.CompareTo(string.Empty) == FIRST)
+                    if (SignInUserInfoData.VideoSupportedDevice.CompareTo(string.Empty) == 0)
                     {
                         SignInUserInfoData.VideoSupportedDevice = info.DeviceUID;
                     }
@@ -4119,7 +4119,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
                     if (overwrite)
                     {
-                        ((ContentsStoreManager)MusicStoreManager.Instance).CPInfo.GetDownloadProvider().AddDownloadItem(new KTContentsDownloader(_downloadUrlList[i],
+                        MusicStoreManager.Instance.CPInfo.GetDownloadProvider().AddDownloadItem(new KTContentsDownloader(_downloadUrlList[i],
                             downloadPath, tempDeviceList, _isTransferDevice, _drmType, true, DownloadItem.TargetPath)); // 컨텐츠 다운로드 시작.
                     }
                 }
