@@ -979,7 +979,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     var _isAllWideScreen = true;
 
                     var _hasNormalScreen = false;
-                    var _hashWideScreen = false;
+                    var _hasWideScreen = false;
 
                     // The ID list is rebuilt from the server's list so it matches what was
                     // actually returned. It keeps its trailing "_" here, unlike the list built in
@@ -998,11 +998,11 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                             if (info.IsSupportNormalScreen && info.IsSupportWideScreen)
                             {
                                 _hasNormalScreen = true;
-                                _hashWideScreen = true;
+                                _hasWideScreen = true;
                             }
                             else if (info.IsSupportWideScreen)
                             {
-                                _hashWideScreen = true;
+                                _hasWideScreen = true;
                                 _isAllNormalScreen = false;
                             }
                             else if (info.IsSupportNormalScreen)
@@ -1013,7 +1013,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                         }
                     }
 
-                    SetSupportedScreenRate(_isAllNormalScreen, _isAllWideScreen, _hasNormalScreen, _hashWideScreen);
+                    SetSupportedScreenRate(_isAllNormalScreen, _isAllWideScreen, _hasNormalScreen, _hasWideScreen);
 
                     SetDataContext();
 
@@ -1303,12 +1303,12 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                     // The UID is cut to its first 32 characters. This shortened
                                     // form is what gets compared against the registered "DSN_"
                                     // slots and sent for registration.
-                                    string nStrUID = tempDevice.UID;
-                                    if (nStrUID.Length > 32)
+                                    string uid = tempDevice.UID;
+                                    if (uid.Length > 32)
                                     {
-                                        nStrUID = nStrUID.Substring(0, 32);
+                                        uid = uid.Substring(0, 32);
                                     }
-                                    connectedListItem.DeviceUID = nStrUID;
+                                    connectedListItem.DeviceUID = uid;
                                     connectedListItem.InternalMem = "N";
                                     connectedListItem.ExternalMem = "N";
                                     isItemAdded = true;
@@ -1411,14 +1411,14 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                     isExternalMemAdded = true;
                                 }
 
-                                string nStrUID = tempDevice.UID;
+                                string uid = tempDevice.UID;
 
-                                if (nStrUID.Length > 32)
+                                if (uid.Length > 32)
                                 {
-                                    nStrUID = nStrUID.Substring(0, 32);
+                                    uid = uid.Substring(0, 32);
                                 }
 
-                                connectedListItem.DeviceUID = nStrUID;
+                                connectedListItem.DeviceUID = uid;
                                 connectedListItem.InternalMem = "N";
                                 connectedListItem.ExternalMem = "N";
 
@@ -1431,9 +1431,9 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                     return;
                                 }
 
-                                var devicVideoProfile = deviceProfile.GetPropertyValue(string.Format(deviceProfile.ConvProfilePath(196636), "SVI"));
+                                var height = deviceProfile.GetPropertyValue(string.Format(deviceProfile.ConvProfilePath((int)eContentsProfile.Video_size_H), "SVI"));
 
-                                var devicVideoResolution = deviceProfile.GetPropertyValue(string.Format(deviceProfile.ConvProfilePath(196637), "SVI"));
+                                var width = deviceProfile.GetPropertyValue(string.Format(deviceProfile.ConvProfilePath((int)eContentsProfile.Video_size_W), "SVI"));
 
                                 // In this path, -10 leaves devices unchecked. Only an exact ID
                                 // match pre-checks a device.
@@ -1536,12 +1536,12 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
                 if (purchaseCount > 0)
                 {
-                    container.ContentType = 1;
-                    // SaveboxType 0 is the enum's default value and is sent as DRM file type "11"
+                    container.ContentType = (int)EContentsType.MUSIC;
+                    // SaveboxType.Period, the enum's default value, is sent as DRM file type "11"
                     // with _drmType 2. Otherwise NonDrm gives _drmType 0 and DrmPermanent gives 1,
                     // both with file type "1". _drmType is later passed to every
                     // KTContentsDownloader.
-                    if (this.DownloadItem.SaveboxType == 0)
+                    if (this.DownloadItem.SaveboxType == SaveboxType.Period)
                     {
                         container.DrmFileType = "11";
                         container.IsDrm = "Y";
@@ -1569,24 +1569,24 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             else
             {
                 string notSelectedTitles = string.Empty;
-                foreach (var vsdownload in this.MyDownload_MusicVideoList.KTMusicVideoDownloadInfos)
+                foreach (var videoDownload in this.MyDownload_MusicVideoList.KTMusicVideoDownloadInfos)
                 {
                     // In wide mode, videos without a wide version are left out of the request.
                     // Their titles are gathered in notSelectedTitles.
-                    if (this.IsWideScreen && !vsdownload.IsSupportWideScreen)
+                    if (this.IsWideScreen && !videoDownload.IsSupportWideScreen)
                     {
-                        notSelectedTitles = notSelectedTitles + vsdownload.MusicVideoTitle + ", ";
+                        notSelectedTitles = notSelectedTitles + videoDownload.MusicVideoTitle + ", ";
                     }
                     else
                     {
-                        container.AddContent(vsdownload.MusicVideoUid);
+                        container.AddContent(videoDownload.MusicVideoUid);
                         purchaseCount++;
                     }
                 }
 
                 if (purchaseCount > 0)
                 {
-                    container.ContentType = 3;
+                    container.ContentType = (int)EContentsType.MUSICVIDEO;
                     _drmType = 1;
                     // The resolution string sent to the server follows the user's screen choice:
                     // "4x3" for normal and "16x9" for wide.
@@ -1718,7 +1718,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         /// internal one otherwise. _isTransferDevice becomes true only if at least one device is
         /// checked.
         /// </summary>
-        private void GetSelectedDeviceList(ref List<DownloadSelectItems> deviceID, ref List<string> deviceName, ref List<string> deviceUID, ref List<string> deviceType)
+        private void GetSelectedDeviceList(ref List<DownloadSelectItems> selectedDevices, ref List<string> deviceName, ref List<string> deviceUID, ref List<string> deviceType)
         {
             _isTransferDevice = false;
 
@@ -1744,7 +1744,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                         }
 
                         _isTransferDevice = true;
-                        deviceID.Add(downloadItem);
+                        selectedDevices.Add(downloadItem);
                         deviceName.Add(device.DeviceName);
                         deviceUID.Add(device.DeviceUID);
                         deviceType.Add(device.DeviceType);
@@ -1791,31 +1791,31 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 this._downloadUrlList.Add(songDownload.DownloadUrl);
             }
 
-            int segmentedFontCount = 0;
+            int registeredDeviceCount = 0;
 
             KTMyDevice regDevice;
 
             int i = 0;
 
-            string firstFilePath = string.Empty;
-            string secondFilePath = string.Empty;
+            string firstDeviceUid = string.Empty;
+            string secondDeviceUid = string.Empty;
 
             GetSelectedDeviceList(ref deviceList, ref deviceName, ref deviceUID, ref deviceType);
             if (_isTransferDevice)
             {
                 // Each slot in DeviceList is "DSN_" followed by a device UID. A bare "DSN_" marks
                 // an empty slot. Substring(4) strips the prefix, so "DSN_ABC123" gives "ABC123".
-                // segmentedFontCount counts the filled slots, from 0 to 2.
+                // registeredDeviceCount counts the filled slots, from 0 to 2.
                 if (SignInUserInfo.DeviceList[0] != "DSN_")
                 {
-                    firstFilePath = SignInUserInfo.DeviceList[0].Substring(4, SignInUserInfo.DeviceList[0].Length - 4);
-                    segmentedFontCount++;
+                    firstDeviceUid = SignInUserInfo.DeviceList[0].Substring(4, SignInUserInfo.DeviceList[0].Length - 4);
+                    registeredDeviceCount++;
                 }
 
                 if (SignInUserInfo.DeviceList[1] != "DSN_")
                 {
-                    secondFilePath = SignInUserInfo.DeviceList[1].Substring(4, SignInUserInfo.DeviceList[1].Length - 4);
-                    segmentedFontCount++;
+                    secondDeviceUid = SignInUserInfo.DeviceList[1].Substring(4, SignInUserInfo.DeviceList[1].Length - 4);
+                    registeredDeviceCount++;
                 }
 
                 // deviceUID, deviceName, deviceType and deviceList are filled together by
@@ -1824,12 +1824,12 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 // device goes straight into tempDeviceList.
                 for (i = 0; i < deviceUID.Count; i++)
                 {
-                    if (deviceUID[i].CompareTo(firstFilePath) != 0 && deviceUID[i].CompareTo(secondFilePath) != 0)
+                    if (deviceUID[i].CompareTo(firstDeviceUid) != 0 && deviceUID[i].CompareTo(secondDeviceUid) != 0)
                     {
                         // With fewer than two slots filled, the user is asked to register this
                         // device. Each Yes also increments the count, so after one acceptance, a
                         // further unknown device sees the "slots full" path instead.
-                        if (segmentedFontCount != 2)
+                        if (registeredDeviceCount != 2)
                         {
                             string message = string.Format(KTCommonResource.StringResource.CP_RES0163, deviceName[i]);
                             MessageBoxResult result = KiesMessageBox.Show(message, StringResource.MS_RES0262, System.Windows.MessageBoxButton.YesNo);
@@ -1863,7 +1863,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 regInfo.ExternalDeviceID = deviceList[i].ExternalDeviceID;
 
                                 deviceRegInfoList.Add(regInfo);
-                                segmentedFontCount++;
+                                registeredDeviceCount++;
                             }
                         }
                         else
@@ -2062,28 +2062,28 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 return;
             }
 
-            foreach (var vsDownload in downloadMusicVideoInfo.KTMusicVideoDownloadInfos)
+            foreach (var videoDownload in downloadMusicVideoInfo.KTMusicVideoDownloadInfos)
             {
-                if (vsDownload.ArtistName != string.Empty)
+                if (videoDownload.ArtistName != string.Empty)
                 {
-                    this._fileNameList.Add(ToFileName(vsDownload.ArtistName + "-" + vsDownload.MusicVideoTitle));
+                    this._fileNameList.Add(ToFileName(videoDownload.ArtistName + "-" + videoDownload.MusicVideoTitle));
                 }
                 else
                 {
-                    this._fileNameList.Add(ToFileName(vsDownload.MusicVideoTitle));
+                    this._fileNameList.Add(ToFileName(videoDownload.MusicVideoTitle));
                 }
 
-                this._downloadUrlList.Add(vsDownload.DownloadUrl);
+                this._downloadUrlList.Add(videoDownload.DownloadUrl);
             }
 
-            int segmentedFontCount = 0;
+            int registeredDeviceCount = 0;
             bool isDeviceSelected = false;
 
             KTMyDevice regDevice;
 
             int i = 0;
 
-            string firstFilePath = string.Empty;
+            string videoDeviceUid = string.Empty;
 
             GetSelectedDeviceList(ref deviceList, ref deviceName, ref deviceUID, ref deviceType);
             // Device registration for videos runs when a device is selected. Otherwise the
@@ -2095,15 +2095,15 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 // rather than a registration prompt, and only after some device has been accepted.
                 if (SignInUserInfo.VideoSupportedDevice.Equals(string.Empty) == false)
                 {
-                    firstFilePath = SignInUserInfo.VideoSupportedDevice;
-                    segmentedFontCount = 1;
+                    videoDeviceUid = SignInUserInfo.VideoSupportedDevice;
+                    registeredDeviceCount = 1;
                 }
 
                 for (i = 0; i < deviceUID.Count; i++)
                 {
-                    if (deviceUID[i].CompareTo(firstFilePath) != 0)
+                    if (deviceUID[i].CompareTo(videoDeviceUid) != 0)
                     {
-                        if (segmentedFontCount != 1)
+                        if (registeredDeviceCount != 1)
                         {
                             string message = string.Format(KTCommonResource.StringResource.CP_RES0166, deviceName[i]);
                             MessageBoxResult result = KiesMessageBox.Show(message, StringResource.MS_RES0262, System.Windows.MessageBoxButton.YesNo);
@@ -2122,7 +2122,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 regInfo.ExternalDeviceID = deviceList[i].ExternalDeviceID;
 
                                 deviceRegInfoList.Add(regInfo);
-                                segmentedFontCount += 1;
+                                registeredDeviceCount += 1;
                                 isDeviceSelected = true;
                                 tempDeviceList.Add(deviceList[i]);
                             }
@@ -2620,7 +2620,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
         public void UpdateUsableCash()
         {
-            this.RequestData(new DataRequestParam((Enum)KTDataRequestTypes.RemainCoin, null));
+            this.RequestData(new DataRequestParam(KTDataRequestTypes.RemainCoin, null));
         }
         #endregion
         #endregion
