@@ -454,8 +454,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             if (param is Enum)
             {
                 // Switching lists is done by navigating to this same view with the new choice as a
-                // string. The Enum.Parse of the view's own name yields KTMyDownload again.
-                this.NavigateView((MusicStoreViewTypes)Enum.Parse(typeof(MusicStoreViewTypes), MusicStoreViewTypes.KTMyDownload.ToString()), new SingleStringModel(param.ToString()));
+                // string.
+                this.NavigateView(MusicStoreViewTypes.KTMyDownload, new SingleStringModel(param.ToString()));
             }
             else
             {
@@ -477,7 +477,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 return;
             }
 
-            this.NavigateView((MusicStoreViewTypes)Enum.Parse(typeof(MusicStoreViewTypes), MusicStoreViewTypes.KTMyDownload.ToString()), new SingleStringModel(param.ToString()));
+            this.NavigateView(MusicStoreViewTypes.KTMyDownload, new SingleStringModel(param.ToString()));
         }
         /// <summary>
         /// Unlimited downloads go through the holdback check first. A recognised model is checked
@@ -520,11 +520,10 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
             string url = string.Empty;
             string uids = string.Empty;
-            string uids_forscan = string.Empty;
-            string uids_holdback = string.Empty;
+            string musicVideoUids = string.Empty;
          
             // Items are joined by type. Song uids go into uids and music video uids into
-            // uids_forscan, both with "_" between them. For example, songs 101, 102 and 103 give
+            // musicVideoUids, both with "_" between them. For example, songs 101, 102 and 103 give
             // "101_102_103". isFirst is shared by both kinds, so the first item of either kind
             // gets no leading separator.
             foreach (object o in iList)
@@ -533,7 +532,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 // this check ends, so later items are not examined.
                 if (o is Album)
                 {
-                    CheckHoldbackInfo(o as Album);
+                    CheckHoldbackInfo(o);
                     return;
                 }
                 else if (o is MusicVideo)
@@ -542,9 +541,9 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     MusicVideo mv = o as MusicVideo;
                     if (mv != null)
                     {
-                        if (isFirst) uids_forscan += mv.MusicVideoUid;
+                        if (isFirst) musicVideoUids += mv.MusicVideoUid;
                         else
-                            uids_forscan = uids_forscan + "_" + mv.MusicVideoUid;
+                            musicVideoUids = musicVideoUids + "_" + mv.MusicVideoUid;
 
                         //Uid 구분 값
                         if (isFirst) isFirst = false;
@@ -585,10 +584,10 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
             // One music video anywhere in the list switches the whole query to contentType=mv,
             // which sends only the video uids.
-            if (ismv == true)
+            if (ismv)
             {
                 //MV일때 true and song일때 false
-                url = string.Format("{0}/mapping.action?key=HoldbackInfo&uidList={1}&contentType=mv", CommonResource.KTDomainName, uids_forscan);
+                url = string.Format("{0}/mapping.action?key=HoldbackInfo&uidList={1}&contentType=mv", CommonResource.KTDomainName, musicVideoUids);
             }
 
             else
@@ -598,7 +597,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             }
             // The request is sent only if some uid was collected. Otherwise nothing is queried and
             // the handler below never fires.
-            if ((uids_forscan + uids).Length > 0)
+            if ((musicVideoUids + uids).Length > 0)
             {
                 ST_ServiceCookieHelper.HttpWebRequestAsync(url);
             }
@@ -616,17 +615,17 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
                 XDocument doc = XDocument.Parse(args.Data);
 
-                List<XElement> songElements = new List<XElement>();
-                XElement sontsListElement = doc.Root.Element("HoldbackInfoList");
+                List<XElement> holdbackElements = new List<XElement>();
+                XElement holdbackInfoListElement = doc.Root.Element("HoldbackInfoList");
 
                 // Only a response with a HoldbackInfoList element leads to a download. Any other
                 // root is logged as a parse failure, and any ErrorCode it carries is read but not
                 // acted on.
                 if (doc.Root.Element("HoldbackInfoList") != null)
                 {
-                    foreach (XElement element in sontsListElement.Elements("HoldbackInfo"))
+                    foreach (XElement element in holdbackInfoListElement.Elements("HoldbackInfo"))
                     {
-                        songElements.Add(element);
+                        holdbackElements.Add(element);
                     }                  
 
                     // The completion event is not assumed to arrive on the UI thread, so popups
@@ -635,10 +634,10 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
                     dispatcher.BeginInvoke(new System.Action(() =>
                     {
-                        if (songElements.Count > 0)
+                        if (holdbackElements.Count > 0)
                         {
 
-                            if (ismv == true)
+                            if (ismv)
                             {
                                 List<MusicVideo> subList = new List<MusicVideo>();
 
@@ -646,20 +645,20 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 // expects a list made only of music videos. An item is withheld
                                 // when its MusicVideoUid equals the MvUid of any HoldbackInfo
                                 // element.
-                                foreach (MusicVideo song in iList)
+                                foreach (MusicVideo musicVideo in iList)
                                 {
                                     bool isHeldBack = false;
-                                    foreach (XElement songelement in songElements)
+                                    foreach (XElement holdbackElement in holdbackElements)
                                     {
-                                        string mvUid_forscan = songelement.Element("MvUid").Value.ToString();
-                                        if (song.MusicVideoUid.ToString() == mvUid_forscan)
+                                        string mvUid_forscan = holdbackElement.Element("MvUid").Value;
+                                        if (musicVideo.MusicVideoUid.ToString() == mvUid_forscan)
                                         {
                                             isHeldBack = true;
                                         }
                                     }
                                     if (!isHeldBack)
                                     {
-                                        subList.Add(song);
+                                        subList.Add(musicVideo);
                                     }
                                 }
                                 // In the video path the popup opens only if at least one item
@@ -668,7 +667,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 if (subList.Count > 0)
                                 {
                                     DownloadGoods downloadGoods = new DownloadGoods();
-                                    downloadGoods.DownloadList = new SelectedItemsIListModel(subList as IList);
+                                    downloadGoods.DownloadList = new SelectedItemsIListModel(subList);
                                     downloadGoods.MyComputerDirectDragDownload = "NoDirectDrag";
                                     MusicStoreManager.Instance.Popup(new PopupParam(MusicStorePopupTypes.KTBuyDownload, downloadGoods));
                                     //[2013-12-10] 위시리스트후 다운로드 시 위시리스트 갱신 필요
@@ -689,9 +688,9 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 foreach (Song song in iList)
                                 {
                                     bool isHeldBack = false;
-                                    foreach (XElement songelement in songElements)
+                                    foreach (XElement holdbackElement in holdbackElements)
                                     {
-                                        string songUid_forscan = songelement.Element("SongUid").Value.ToString();
+                                        string songUid_forscan = holdbackElement.Element("SongUid").Value;
                                         if (song.SongUid.ToString() == songUid_forscan)
                                         {
                                             isHeldBack = true;
@@ -706,7 +705,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 if (subList.Count > 0)
                                 {
                                     DownloadGoods downloadGoods = new DownloadGoods();
-                                    downloadGoods.DownloadList = new SelectedItemsIListModel(subList as IList);
+                                    downloadGoods.DownloadList = new SelectedItemsIListModel(subList);
                                     downloadGoods.MyComputerDirectDragDownload = "NoDirectDrag";
                                     MusicStoreManager.Instance.Popup(new PopupParam(MusicStorePopupTypes.KTBuyDownload, downloadGoods, KTPopupOptionTypes.Savebox_Period));
                                 }
@@ -790,14 +789,14 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
                 XDocument doc = XDocument.Parse(args.Data);
 
-                List<XElement> songElements = new List<XElement>();
-                XElement sontsListElement = doc.Root.Element("HoldbackInfoList");
+                List<XElement> holdbackElements = new List<XElement>();
+                XElement holdbackInfoListElement = doc.Root.Element("HoldbackInfoList");
 
                 if (doc.Root.Element("HoldbackInfoList") != null)
                 {
-                    foreach (XElement element in sontsListElement.Elements("HoldbackInfo"))
+                    foreach (XElement element in holdbackInfoListElement.Elements("HoldbackInfo"))
                     {
-                        songElements.Add(element);
+                        holdbackElements.Add(element);
                     }
 
 
@@ -810,7 +809,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                             // popup.
                             if (isMV)
                             {
-                                if (songElements.Count > 0)
+                                if (holdbackElements.Count > 0)
                                 {
                                     Kies.UI.Dialogs.KiesMessageBox.Show("권리사의 요청에 의해 일정기간 동안 음악감상 서비스가 제한된 일부 곡은 재생목록에서 제외됩니다.", "안내");
                                     return;
@@ -820,7 +819,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                                 // popup returns false, the download is abandoned.
                                 if (param is MusicVideo || param is MusicVideoList)
                                 {
-                                    IPopupProvider popupPrd = ((ContentsStoreManager)MusicStoreManager.Instance).CPInfo.GetPopupProvider();
+                                    IPopupProvider popupPrd = MusicStoreManager.Instance.CPInfo.GetPopupProvider();
                                     PopupParam popupParam = new PopupParam(MusicStorePopupTypes.NotifyWindow, null, "알림");
 
                                     if (!popupPrd.Popup(popupParam))
@@ -846,7 +845,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                             }
                             else
                             {
-                                if (songElements.Count > 0)
+                                if (holdbackElements.Count > 0)
                                 {
                                     Kies.UI.Dialogs.KiesMessageBox.Show("권리사의 요청에 의해 일정기간 동안 음악감상 서비스가 제한된 일부 곡은 재생목록에서 제외됩니다.", "안내");
                                     return;
@@ -977,12 +976,12 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                 // The matching loading flag is raised before the request. It is the flag named to
                 // RequestData, so it is set back when the data arrives.
                 IsSongListLoading = true;
-                this.RequestData(new DataRequestParam((Enum)KTDataRequestTypes, null, CurrentPageNumber), ReflectionUtility.GetPropertyName(() => IsSongListLoading));
+                this.RequestData(new DataRequestParam(KTDataRequestTypes, null, CurrentPageNumber), ReflectionUtility.GetPropertyName(() => IsSongListLoading));
             }
             else
             {
                 IsVideoListLoading = true;
-                this.RequestData(new DataRequestParam((Enum)KTDataRequestTypes, null, CurrentPageNumber), ReflectionUtility.GetPropertyName(() => IsVideoListLoading));
+                this.RequestData(new DataRequestParam(KTDataRequestTypes, null, CurrentPageNumber), ReflectionUtility.GetPropertyName(() => IsVideoListLoading));
             }
         }
     }
