@@ -52,12 +52,12 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
             ChargeButtonVisibility = Visibility.Collapsed;
             if (popupParam is PopupParam)
             {
-                PopupParam PopupParam = popupParam as PopupParam;
-                if (PopupParam == null)
+                PopupParam param = popupParam as PopupParam;
+                if (param == null)
                 {
                     MusicStoreManager.Instance.Plugin.PluginHost.KiesLogger.Log("[SeasonAgreementPopupVM] Param is null-21");
                 }
-                Goods tempGoods = PopupParam.Model as Goods;
+                Goods tempGoods = param.Model as Goods;
 
                 if (tempGoods != null)
                 {
@@ -72,8 +72,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     // IntPrice (limits, split and the final check) sees the increased amount; for
                     // example 10000 becomes 11000. The result is rounded to a whole amount, so a
                     // price not a multiple of ten still parses; 1005 becomes 1106.
-                    double vat = IntPrice + (IntPrice * 0.1);
-                    Price = Math.Round(vat, MidpointRounding.AwayFromZero).ToString();
+                    double priceWithVat = IntPrice + (IntPrice * 0.1);
+                    Price = Math.Round(priceWithVat, MidpointRounding.AwayFromZero).ToString();
                     return;
                 }
                 MusicStoreManager.Instance.Plugin.PluginHost.KiesLogger.Log("[SeasonAgreementPopupVM] model is not the KTGoods type");
@@ -89,7 +89,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         protected override void RequestInitializingData()
         {
             base.RequestInitializingData();
-            base.RequestData(new DataRequestParam(KTDataRequestTypes.RemainCoin) as IDataRequestParam);
+            base.RequestData(new DataRequestParam(KTDataRequestTypes.RemainCoin));
         }
         public override void OnModelLoaded(ModelLoadedEventArgs args)
         {
@@ -109,18 +109,18 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     }
                     break;
                 case KTDataRequestTypes.PayPackageResult:
-                    KTBillingInfo tempObj = args.Model as KTBillingInfo;
-                    if (tempObj != null)
+                    KTBillingInfo paymentResult = args.Model as KTBillingInfo;
+                    if (paymentResult != null)
                     {
                         // Only the exact text "Success" counts as a completed payment; any other
                         // message shows the failure notice and leaves the popup open.
-                        if (tempObj.ResultMessage != "Success")
+                        if (paymentResult.ResultMessage != "Success")
                         {
                             KiesMessageBox.Show(KTCommonResource.StringResource.CP_RES0172, CurrentPopupTitle);
                         }
                         else
                         {
-                            MusicStoreManager.Instance.Popup(new PopupParam(KTPopupTypes.PackagePaymentResult, args.Model as KTBillingInfo));
+                            MusicStoreManager.Instance.Popup(new PopupParam(KTPopupTypes.PackagePaymentResult, paymentResult));
                             // After success the view moves to the purchased history tab and the
                             // popup reports a positive result.
                             NavigateView(MusicStoreViewTypes.MyInformation, new SingleStringModel("PurchasedHistoryTab"));
@@ -353,8 +353,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         {
             get
             {
-                string convertPrice = Price;
-                convertPrice = (Price ?? string.Empty).Replace(",", "");
+                string convertPrice = (Price ?? string.Empty).Replace(",", "");
                 try
                 {
                     return Int32.Parse(convertPrice);
@@ -536,8 +535,6 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         }
         private void OnBuySeasonTicket(object param)
         {
-            string cash = InputCash;
-            string point = InputPoint;
             // The payment is sent only when cash plus points equals the price exactly; a lower or
             // higher sum shows a separate message.
             if ((Int32.Parse(InputCash) + Int32.Parse(InputPoint)) < IntPrice)
