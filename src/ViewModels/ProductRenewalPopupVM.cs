@@ -77,24 +77,21 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         {
             var currentPeriod = this.CurrentGoods.ServicePeriod; // 이용구간 21013-05-23~2013-08-22
 
-            string[] _servicePeriod = new string[3];
             // The split takes the "-" pieces of the end date, the part after "~" (or the whole
             // value when it holds one date). For "2013-05-23~2013-08-22" they are 2013, 08, 22.
-            _servicePeriod = currentPeriod.Substring(currentPeriod.IndexOf('~') + 1).Split(new string[] { "-" }, StringSplitOptions.RemoveEmptyEntries); // [0]=>2013, [1]=>08, [2]=>22
+            string[] endDateParts = currentPeriod.Substring(currentPeriod.IndexOf('~') + 1).Split(new string[] { "-" }, StringSplitOptions.RemoveEmptyEntries); // [0]=>2013, [1]=>08, [2]=>22
            
             var selectPeriod = this.SelectedGoods.DayPeriod; // 15, 30, 45일
 
             // A DateTime is built from year, month and day. Too few pieces, or pieces that are not
             // numbers, throw here.
-            var _servicePeriodEndDate = new DateTime(int.Parse(_servicePeriod[0]), int.Parse(_servicePeriod[1]), int.Parse(_servicePeriod[2]));
-            var startPeriod = _servicePeriodEndDate.AddDays(1); // 2013,08,23
+            var servicePeriodEndDate = new DateTime(int.Parse(endDateParts[0]), int.Parse(endDateParts[1]), int.Parse(endDateParts[2]));
+            var startPeriod = servicePeriodEndDate.AddDays(1); // 2013,08,23
             // DayPeriod is a string count of days. For example, a start of 2013-05-24 plus "30"
             // gives an end of 2013-06-23.
-            var endPdeirod = startPeriod.AddDays(Double.Parse(selectPeriod));
+            var endPeriod = startPeriod.AddDays(Double.Parse(selectPeriod));
 
-            var result = String.Format("{0} ~ {1}", startPeriod.ToString("yyyy.MM.dd"), endPdeirod.ToString("yyyy.MM.dd"));
-
-            this.ExtendingPeriod = result;
+            this.ExtendingPeriod = String.Format("{0} ~ {1}", startPeriod.ToString("yyyy.MM.dd"), endPeriod.ToString("yyyy.MM.dd"));
         }
         #endregion Methods
 
@@ -146,8 +143,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         private void OnBuyGoods(object param)
         {
             // PopupParam is null if the popup was opened without a PopupParam, and then this line
-            // throws. The cast also needs SelectedGoods to implement IContentsStoreModel.
-            PopupParam.ResultModel = (IContentsStoreModel)SelectedGoods;
+            // throws.
+            PopupParam.ResultModel = SelectedGoods;
             this.PopupResult = true;
         }
 
