@@ -52,7 +52,6 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
         public PackagePaymentResultPopupVM(string popupTitle, bool hasCloseButton, bool isFullScreenMode, bool isCenterScreen, IPopupParam popupParam)
             : this(popupTitle, hasCloseButton, isFullScreenMode, isCenterScreen)
         {
-            // The 29 in the log text is kept exactly as it stands.
             var param = popupParam as PopupParam;
             
             // When the parameter is missing or holds another model, PackagePaymentResult stays

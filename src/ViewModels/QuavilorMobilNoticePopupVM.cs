@@ -61,15 +61,15 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
         #endregion
 
-        public QuavilorMobilNoticePopupVM(string popupTitle, bool hasCloseButton, bool isFullScreenMode, bool isCenterScreen, IPopupParam _popupParam)
+        public QuavilorMobilNoticePopupVM(string popupTitle, bool hasCloseButton, bool isFullScreenMode, bool isCenterScreen, IPopupParam popupParam)
             : base(popupTitle, hasCloseButton, isFullScreenMode, isCenterScreen)
         {
             // This is a direct cast, so a parameter of another IPopupParam type throws
             // InvalidCastException; only null passes through to the check below.
-            PopupParam popupParam = (PopupParam)_popupParam;
-            if (popupParam != null)
+            PopupParam param = (PopupParam)popupParam;
+            if (param != null)
             {
-                NoticeQuavilorMobilService noticeInfo = (NoticeQuavilorMobilService)popupParam.Model;
+                NoticeQuavilorMobilService noticeInfo = (NoticeQuavilorMobilService)param.Model;
                 if (noticeInfo != null)
                 {
                     this.LoginURL = noticeInfo.LoginURL;
@@ -79,7 +79,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
                     // Only a State of "before", in any letter case and with any surrounding
                     // spaces, counts as before integration. Everything else counts as after, and a
                     // null State throws.
-                    if (noticeInfo.State.ToString().ToLower().Trim().Equals("before"))
+                    if (noticeInfo.State.ToLower().Trim().Equals("before"))
                         this.IsBeforeIntegrated = true;
                     else
                         this.IsBeforeIntegrated = false;

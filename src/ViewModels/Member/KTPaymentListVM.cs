@@ -103,7 +103,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels.Member
             }
             // The model is left null, so the provider asks for today's payments; only the page
             // number varies between requests.
-            RequestData(new DataRequestParam(KTDataRequestTypes.BillingUseList, (IContentsStoreModel)null, CurrentPageNumber));
+            RequestData(new DataRequestParam(KTDataRequestTypes.BillingUseList, null, CurrentPageNumber));
         }
 
         /// <summary>
