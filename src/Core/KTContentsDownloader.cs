@@ -64,7 +64,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core {
         private bool _isError;
         private bool _isBeginDownloading;
 
-        public KTContentsDownloader(string uriString, string downloadFileName, List<DownloadSelectItems> deviceID, bool transferDevice, int drmType, bool isRegDevice, string targetPath) : this(new Uri(uriString), downloadFileName, deviceID, transferDevice, drmType, isRegDevice, targetPath) { }
+        public KTContentsDownloader(string uriString, string downloadFileName, List<DownloadSelectItems> selectedDevices, bool transferDevice, int drmType, bool isRegDevice, string targetPath) : this(new Uri(uriString), downloadFileName, selectedDevices, transferDevice, drmType, isRegDevice, targetPath) { }
 
         public string FileName {
             get { return this._fileName; }
@@ -79,7 +79,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core {
         public ITaskProvider TaskProvider { get; set; }
         private AutoResetEvent _resetEvent = new AutoResetEvent(false);
 
-        public KTContentsDownloader(Uri uriData, string downloadFileName, List<DownloadSelectItems> deviceID, bool transferDevice, int drmType, bool isRegDevice, string targetPath) {
+        public KTContentsDownloader(Uri uriData, string downloadFileName, List<DownloadSelectItems> selectedDevices, bool transferDevice, int drmType, bool isRegDevice, string targetPath) {
             _signInUserInfo = MusicStoreManager.Instance.CPInfo.GetSignInProvider().GetUserInfo() as KTUser;
             _targetPath = targetPath;
             // Only the last path segment is sanitised; characters the file system rejects become
@@ -138,7 +138,7 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.Core {
             }
             #endregion
             this._isTransferDevice = transferDevice;
-            this._DeviceIDList = deviceID;
+            this._DeviceIDList = selectedDevices;
             this._drmType = drmType;
             this._isRegDevice = isRegDevice;
 
