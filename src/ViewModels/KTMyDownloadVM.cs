@@ -453,8 +453,8 @@ namespace Kies.Plugin.MusicStore.CP.KTMusic.ViewModels
 
             if (param is Enum)
             {
-                // Switching lists is done by navigating to this same view with the new choice as a
-                // string.
+                // Switching lists is done by navigating to this same view with the new choice as
+                // a string.
                 this.NavigateView(MusicStoreViewTypes.KTMyDownload, new SingleStringModel(param.ToString()));
             }
             else
