@@ -34,7 +34,7 @@ namespace KTMusicStorePlugin.Tests
         {
             var held = Coupon("GIFT-2000-BBBB-0002");
             held.RegisterCoupon.Execute(null);
-            StoreFixture.WaitFor(() => held.ResultCoupon != null);
+            StoreFixture.WaitFor(() => held.PopupResult);
             Assert.Equal("Success", held.ResultCoupon.ResultCode);
             Assert.True(held.PopupResult);
 
@@ -69,7 +69,8 @@ namespace KTMusicStorePlugin.Tests
             Assert.False(popup.PopupResult);
 
             popup.ConsumeCouponCommand.Execute(firstPage.KTCoupons.Concat(popup.CouponList.KTCoupons).First(c => c.ChargeNo == "CH0001"));
-            StoreFixture.WaitFor(() => popup.ResultConsume.ResultCode == "Success");
+            StoreFixture.WaitFor(() => popup.PopupResult);
+            Assert.Equal("Success", popup.ResultConsume.ResultCode);
             Assert.True(popup.PopupResult);
         }
 
